@@ -1,0 +1,18 @@
+using Torvotor.DrumsRealGame.Popups;
+using Torvotor.TorvotorGUI;
+using Torvotor.TorvotorGUI.GUIModel;
+using UnityEngine;
+
+namespace Torvotor.DrumsRealGame.GUI
+{
+    public class UIRewardedAdsButton : UIButtonClick
+    {
+        public ChooseStagePausePopup.RewardKind RewardKind;
+
+        void Awake()
+        {
+            base.Awake();
+            buttonClickAction = GuiActions.RewardedAds;
+        }
+    }
+}

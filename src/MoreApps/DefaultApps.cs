@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Torvotor.MoreApps
+{
+	public class DefaultApps : MonoBehaviour
+	{
+		public SimpleAppInfo[] Apps;
+	}
+}
