@@ -6,7 +6,7 @@ using Torvotor.Purchasing;
 using System.Collections.Generic;
 using Torvotor.Audio;
 using Torvotor.DrumsRealGame.Game;
-using Torvotor.DrumsRealGame.Game.Settings;
+using static Torvotor.DrumsRealGame.Game.Settings;
 using Torvotor.DrumsRealGame.Utils;
 
 namespace Torvotor.DrumsRealGame

@@ -1,5 +1,5 @@
 using Torvotor.DrumsRealGame.Game;
-using Torvotor.TorvotorGUI.GUIModel;
+using static Torvotor.TorvotorGUI.GUIModel;
 using System;
 using System.Text.RegularExpressions;
 using UnityEngine;

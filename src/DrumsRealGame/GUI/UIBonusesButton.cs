@@ -1,6 +1,6 @@
 using Torvotor.DrumsRealGame.Game;
 using Torvotor.TorvotorGUI;
-using Torvotor.TorvotorGUI.GUIModel;
+using static Torvotor.TorvotorGUI.GUIModel;
 using UnityEngine;
 
 namespace Torvotor.DrumsRealGame.GUI

@@ -1,5 +1,5 @@
 using Torvotor.TorvotorGUI;
-using Torvotor.TorvotorGUI.GUIModel;
+using static Torvotor.TorvotorGUI.GUIModel;
 using TouchScript.Gestures;
 using TouchScript.Hit;
 using UnityEngine;

@@ -3,7 +3,7 @@ using Torvotor.TorvotorGUI;
 using System.Collections.Generic;
 using Torvotor.DrumsRealGame.Game;
 using Torvotor.DrumsRealGame.Utils;
-using Torvotor.TorvotorGUI.GUIModel;
+using static Torvotor.TorvotorGUI.GUIModel;
 using Torvotor.Utils;
 
 namespace Torvotor.DrumsRealGame.GUI
@@ -202,6 +202,18 @@ namespace Torvotor.DrumsRealGame.GUI
         public void ReleaseButton()
         {
 
+        }
+
+        protected override void TouchDown(TouchScript.Hit.ITouchHit2D touch)
+        {
+            base.TouchDown(touch);
+            PressButton();
+        }
+
+        protected override void TouchUp(TouchScript.Hit.ITouchHit2D touch)
+        {
+            base.TouchUp(touch);
+            ReleaseButton();
         }
 
         public virtual void ButtonPressBehavior()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TouchScript.Gestures.Simple;
 using Torvotor.TorvotorGUI;
 using Torvotor.Utils;
 using System;

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Torvotor.DrumsRealGame.Game;
+using Torvotor.TorvotorGUI;
 
 namespace Torvotor.DrumsRealGame.GUI
 {

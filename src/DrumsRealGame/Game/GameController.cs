@@ -26,7 +26,7 @@ namespace Torvotor.DrumsRealGame.Game
 
         private int volumeCounter = 0;
 
-        public enum GameModes { Career, FreePlay, Demo }
+        public enum GameModes { Career, FreePlay, Demo, CasualPlay }
         public enum EndGameStates { WIN, LOOSE }
         public enum LevelsDifficulty { NORMAL, HARD }
 

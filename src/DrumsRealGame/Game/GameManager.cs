@@ -133,6 +133,7 @@ namespace Torvotor.DrumsRealGame.Game
       Settings.OnDrumsVolumeChange += new Settings.SettingsChange(this.DrumsVolumeChange);
       Settings.OnEffectsVolumeChange += new Settings.SettingsChange(this.EffectsVolumeChange);
       Settings.OnAudioVolumeChange += new Settings.SettingsChange(this.MusicVolumeChange);
+      SceneManager.sceneLoaded += new UnityAction<Scene, LoadSceneMode>(this.OnLevelFinishedLoading);
     }
 
     private void OnDisable() {

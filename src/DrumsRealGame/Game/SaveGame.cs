@@ -14,7 +14,7 @@ namespace Torvotor.DrumsRealGame.Game
         {
             get
             {
-                if (GameController.Instance.LevelDifficulty == GameController.LevelDifficultyEnum.Normal)
+                if (GameController.Instance.LevelDifficulty == GameController.LevelsDifficulty.NORMAL)
                 {
                     return normalLevelsValues;
                 }

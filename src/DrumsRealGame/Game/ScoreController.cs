@@ -275,7 +275,7 @@ namespace Torvotor.DrumsRealGame.Game
         private static int GetLvlBonus()
         {
             int bonus = 0;
-            if (GameController.Instance.LevelDifficulty == GameController.LevelDifficultyEnum.Normal)
+            if (GameController.Instance.LevelDifficulty == GameController.LevelsDifficulty.NORMAL)
             {
                 bonus = Constants.Scores.NORMAL_BONUSES[GameController.Instance.CurrentLvl - 1][GameController.Instance.CurrentStage - 1];
             }

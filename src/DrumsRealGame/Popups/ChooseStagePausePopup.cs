@@ -740,7 +740,7 @@ namespace Torvotor.DrumsRealGame.Popups
         #region GameStates
         private void GameStateChange(GameModel.GameStates newState)
         {
-            if (newState == GameModel.GameStates.Start || newState == GameModel.GameStates.CountToStart)
+            if (newState == GameModel.GameStates.Run || newState == GameModel.GameStates.CountToStart)
             {
                 pauseButton.gameObject.SetActive(true);
             }

@@ -129,7 +129,7 @@ namespace Torvotor.DrumsRealGame.Popups
             passedTitle.SetActive(false);
             failedTitle.SetActive(false);
 
-            if (GameController.Instance.EndGameState == EndGame.Win)
+            if (GameController.Instance.EndGameState == GameController.EndGameStates.WIN)
             {
                 passedTitle.SetActive(true);
                 SetButtons(true);

@@ -56,7 +56,7 @@ namespace Torvotor.DrumsRealGame.Popups
 
             switch (tmpUIButton.buttonClickAction)
             {
-                case GUIModel.GuiActions.MainGameMenu:
+                case GUIModel.GuiActions.MainMenu:
                     break;
 
                 case GUIModel.GuiActions.RateClose:

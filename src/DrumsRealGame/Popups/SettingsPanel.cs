@@ -7,7 +7,7 @@ using Torvotor.TorvotorGUI;
 using GleyPlugins.Torvotor;
 
 using UnityEngine.SceneManagement;
-using Torvotor.DrumsRealGame.Game.Settings;
+using static Torvotor.DrumsRealGame.Game.Settings;
 using Torvotor.Purchasing;
 using Torvotor.Utils;
 
@@ -110,7 +110,6 @@ namespace Torvotor.DrumsRealGame.Popups
         {
             switch (newState)
             {
-                case GameModel.GameStates.Init:
                 case GameModel.GameStates.CountToStart:
                     settingsButton.gameObject.SetActive(false);
                     break;

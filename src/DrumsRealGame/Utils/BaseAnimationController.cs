@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Torvotor.DrumsRealGame.Game;
-using Torvotor.DrumsRealGame.Game.Settings;
+using static Torvotor.DrumsRealGame.Game.Settings;
 
 namespace Torvotor.DrumsRealGame.Utils
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using Torvotor.DrumsRealGame.Game;
-using Torvotor.DrumsRealGame.Game.Settings;
+using static Torvotor.DrumsRealGame.Game.Settings;
 
 namespace Torvotor.DrumsRealGame.Utils
 {

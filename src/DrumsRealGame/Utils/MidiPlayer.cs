@@ -8,7 +8,7 @@ using Torvotor.DrumsRealGame.GUI;
 using Torvotor.DrumsRealGame.Utils;
 using Torvotor.DrumsRealGame.Game;
 using Torvotor.DrumsRealGame.Game.Levels;
-using Torvotor.DrumsRealGame.Game.ObjectPooler;
+using static Torvotor.DrumsRealGame.Game.ObjectPooler;
 
 namespace Torvotor.DrumsRealGame.Utils
 {

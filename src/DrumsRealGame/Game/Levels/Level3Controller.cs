@@ -9,6 +9,12 @@ namespace Torvotor.DrumsRealGame.Game.Levels {
     private PartyLightController lights;
     private bool play;
 
+    private new void Awake() {
+      base.Awake();
+      this.lights = FindObjectOfType<PartyLightController>();
+      this.StartCoroutine(this.BlinkLights());
+    }
+
     protected override void UIBaseButton_ButtonClicked(object sender, EventArgs e) {
       UIBaseButton uiBaseButton = sender as UIBaseButton;
       switch (uiBaseButton.buttonClickAction) {

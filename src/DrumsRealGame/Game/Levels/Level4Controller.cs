@@ -24,6 +24,19 @@ namespace Torvotor.DrumsRealGame.Game.Levels {
     private bool activClickMask1 = true;
     private bool activClickMask2 = true;
 
+    private new void Awake() {
+      base.Awake();
+      this.mask1On = this.transform.Find("Mask1/On").GetComponent<SpriteRenderer>();
+      this.mask1Off = this.transform.Find("Mask1/Off").GetComponent<SpriteRenderer>();
+      this.mask2On = this.transform.Find("Mask2/On").GetComponent<SpriteRenderer>();
+      this.mask1On.color = this.invisibleColor;
+      this.mask1MouthAnimation = this.transform.Find("Mask1/On/Mouth").GetComponent<Animation>();
+      this.Mask2Animation = this.transform.Find("Mask2").GetComponent<Animation>();
+      this.voodoo1SoundId = this.nativePlayer.LoadSound(this.voodooSound1.name);
+      this.voodoo2SoundId = this.nativePlayer.LoadSound(this.voodooSound2.name);
+      this.voodoo3SoundId = this.nativePlayer.LoadSound(this.voodooSound3.name);
+    }
+
     protected override void UIBaseButton_ButtonClicked(object sender, EventArgs e) {
       UIBaseButton uiBaseButton = sender as UIBaseButton;
       switch (uiBaseButton.buttonClickAction) {

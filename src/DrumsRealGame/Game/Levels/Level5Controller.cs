@@ -9,6 +9,15 @@ namespace Torvotor.DrumsRealGame.Game.Levels
         Animation foamAnimation;
         GameObject foam;
         UIButtonClick foamButton;
+
+        new void Awake()
+        {
+            base.Awake();
+            foam = transform.Find("Foam").gameObject;
+            foamAnimation = foam.GetComponent<Animation>();
+            foamButton = transform.Find("FoamButton").GetComponent<UIButtonClick>();
+        }
+
         protected override void UIBaseButton_ButtonClicked(object sender, System.EventArgs e)
         {
             var button = sender as UIBaseButton;

@@ -3,7 +3,7 @@ using Torvotor.DrumsRealGame.GUI;
 using Torvotor.DrumsRealGame.Popups;
 using Torvotor.DrumsRealGame.Utils;
 using Torvotor.TorvotorGUI;
-using Torvotor.TorvotorGUI.GUIModel;
+using static Torvotor.TorvotorGUI.GUIModel;
 using UnityEngine;
 
 namespace Torvotor.DrumsRealGame.Game.Levels

@@ -1,7 +1,7 @@
 using System.Collections;
 using Torvotor.DrumsRealGame.Popups;
 using Torvotor.DrumsRealGame.Utils;
-using Torvotor.TorvotorGUI.GUIModel;
+using static Torvotor.TorvotorGUI.GUIModel;
 using Torvotor.SkillTitans.Game;
 using Torvotor.Utils;
 using UnityEngine;

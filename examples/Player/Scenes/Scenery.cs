@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Player
+{
+    public static class Scenery
+    {
+        public static void Build(int level, Transform root)
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Torvotor.Audio
+{
+    public enum AudioSourceNames
+    {
+        Music,
+        Effects
+    }
+}
