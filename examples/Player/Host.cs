@@ -105,7 +105,7 @@ namespace Player
         private void Slide(string path, float value)
         {
             Slider slider = Find(path)?.GetComponent<Slider>();
-            if (slider == null)
+            if (slider == null || !slider.gameObject.activeInHierarchy)
             {
                 output.WriteLine("no slider " + path);
                 return;
@@ -114,18 +114,28 @@ namespace Player
             Engine.Frame();
         }
 
-        /// <summary>The object at a path from the scene root, or the one live object whose path ends so.</summary>
+        /// <summary>
+        /// The object at a path from the scene root, or the one live object whose path ends so;
+        /// PATH#N picks the N-th of several such objects.
+        /// </summary>
         public GameObject Find(string path)
         {
+            int hash = path.LastIndexOf('#');
+            int number = 0;
+            string wanted = hash > 0 && int.TryParse(path.Substring(hash + 1), out number) ? path.Substring(0, hash) : path;
             List<Transform> all = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<Transform>(true)).ToList();
-            List<Transform> matches = all.Where(t => PathOf(t) == path).ToList();
+            List<Transform> matches = all.Where(t => PathOf(t) == wanted).ToList();
             if (matches.Count == 0)
             {
-                matches = all.Where(t => PathOf(t).EndsWith("/" + path)).ToList();
+                matches = all.Where(t => PathOf(t).EndsWith("/" + wanted)).ToList();
             }
             if (matches.Count > 1)
             {
                 matches = matches.Where(t => t.gameObject.activeInHierarchy).ToList();
+            }
+            if (number > 0)
+            {
+                matches = matches.Skip(number - 1).Take(1).ToList();
             }
             if (matches.Count != 1)
             {
@@ -149,6 +159,10 @@ namespace Player
             {
                 foreach (Transform t in root.GetComponentsInChildren<Transform>())
                 {
+                    if (t.lossyScale.x == 0f || t.lossyScale.y == 0f)
+                    {
+                        continue;
+                    }
                     string shown = Describe(t.gameObject);
                     if (shown.Length > 0)
                     {
@@ -175,12 +189,11 @@ namespace Player
             UIStateButton toggle = go.GetComponent<UIStateButton>();
             if (toggle != null)
             {
-                text.Append(toggle.IsActive ? " [on]" : " [off]");
+                text.Append(toggle.transform.Find("On").gameObject.activeSelf ? " [on]" : " [off]");
             }
-            Collider2D collider = go.GetComponent<Collider2D>();
-            if (go.GetComponents<Gesture>().Any(g => g.enabled) && (collider == null || collider.enabled))
+            UIBaseButton button = go.GetComponent<UIBaseButton>();
+            if (Touches.TakesTouch(go) && go.GetComponents<Gesture>().Any(g => g.enabled) && (button == null || button.enabled))
             {
-                UIBaseButton button = go.GetComponent<UIBaseButton>();
                 text.Append(button != null ? " (tap: " + button.buttonClickAction + ")" : " (tap)");
             }
             NoteObject note = go.GetComponent<NoteObject>();

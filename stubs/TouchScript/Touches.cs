@@ -89,10 +89,15 @@ namespace TouchScript
             return true;
         }
 
-        // Whether the object can be touched: active in hierarchy, and its Collider2D (if any) enabled.
+        // Whether the object can be touched: active in hierarchy, not scaled to nothing, and its Collider2D (if any) enabled.
         public static bool TakesTouch(GameObject target)
         {
             if (target == null || !target.activeInHierarchy)
+            {
+                return false;
+            }
+            Vector3 scale = target.transform.lossyScale;
+            if (scale.x == 0f || scale.y == 0f)
             {
                 return false;
             }

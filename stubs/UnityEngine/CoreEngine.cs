@@ -249,12 +249,14 @@ namespace UnityEngine
             }
             if (obj is GameObject go)
             {
-                foreach (Transform t in go.transform.Hierarchy().Reverse())
+                List<Transform> hierarchy = go.transform.Hierarchy().ToList();
+                foreach (Component c in hierarchy.SelectMany(t => t.gameObject.components).ToList())
                 {
-                    foreach (Component c in t.gameObject.components.ToList())
-                    {
-                        Dispose(c);
-                    }
+                    Dispose(c);
+                }
+                foreach (Transform t in hierarchy)
+                {
+                    t.gameObject.components.ForEach(c => c.destroyed = true);
                     t.gameObject.destroyed = true;
                 }
                 if (go.transform.parent != null)
@@ -266,6 +268,7 @@ namespace UnityEngine
             else if (obj is Component component && !(component is Transform))
             {
                 Dispose(component);
+                component.destroyed = true;
                 component.owner.components.Remove(component);
             }
             else
@@ -289,7 +292,6 @@ namespace UnityEngine
                 }
                 mb.StopAllCoroutines();
             }
-            c.destroyed = true;
         }
 
         private static void LoadPending()

@@ -78,7 +78,8 @@ namespace Player
             Transform rescuePart = Kit.Obj("RescuePart", canvas).transform;
             Kit.Button<UIButtonClick>("UIRescueAdButton", rescuePart, GUIModel.GuiActions.RescueAd);
             Kit.Button<UIButtonClick>("UICloseRescueButton", rescuePart, GUIModel.GuiActions.CloseRescue);
-            popup.SetActive(false);
+            // Active but scaled to nothing: InfoPopup.Start finds InfoPart's Text only on an active object; Show scales it up.
+            popup.transform.localScale = Vector3.zero;
 
             return root;
         }

@@ -1,4 +1,5 @@
 using Torvotor.DrumsRealGame;
+using Torvotor.DrumsRealGame.Utils;
 using UnityEngine;
 
 namespace Player
@@ -12,10 +13,12 @@ namespace Player
             Engine.AddPrefab("Prefabs/GameManager", BuildGameManager);
         }
 
-        // SplashScreen: the camera (GameManager reads Camera.main), SplashController with its Logo and Title animations.
+        // SplashScreen: the camera (GameManager reads Camera.main), GamePlatform (activates Google Play Games before
+        // SplashController's sign-in), SplashController with its Logo and Title animations.
         static void BuildSplash()
         {
             Kit.Add<Camera>("Main Camera");
+            Kit.Add<GamePlatform>("GamePlatform");
 
             SplashController splash = Kit.Add<SplashController>("Splash");
             splash.splashMusic = new AudioClip { name = "SplashMusic" };

@@ -224,6 +224,7 @@ namespace Torvotor.DrumsRealGame.Popups
             {
                 case GameController.GameModes.Career:
                     GameController.Instance.PauseGame();
+                    lastPopup = Popups.UnPausePart;
                     ShowPart(VisiblePart.UnPause);
                     break;
                 case GameController.GameModes.Demo:
