@@ -73,13 +73,16 @@ namespace Player
             return drum;
         }
 
-        // The note that ObjectPooler clones; NoteObject finds Yellow, Purple and ElectricityBoltParticle.
+        // The note that ObjectPooler clones; NoteObject finds Yellow, Purple and ElectricityBoltParticle
+        // (its emission follows the Effects setting, as the fireworks' do).
         static GameObject LevelNotePrefab()
         {
             NoteObject note = Kit.Add<NoteObject>("Note");
             Kit.Add<SpriteRenderer>("Yellow", note.transform);
             Kit.Add<SpriteRenderer>("Purple", note.transform);
-            Kit.Add<ParticleSystem>("ElectricityBoltParticle", note.transform).gameObject.SetActive(false);
+            GameObject bolt = Kit.Add<ParticleSystem>("ElectricityBoltParticle", note.transform).gameObject;
+            bolt.AddComponent<EffectManager>();
+            bolt.SetActive(false);
             return note.gameObject;
         }
 
@@ -212,7 +215,7 @@ namespace Player
             {
                 Kit.Add<SpriteRenderer>("Star0" + i, stars.transform);
             }
-            Kit.Add<ParticleSystem>("FireworkParticle", stars.transform);
+            Kit.Add<ParticleSystem>("FireworkParticle", stars.transform).gameObject.AddComponent<EffectManager>();
 
             Transform back = Kit.Obj("Back", normal).transform;
             Kit.Button<UIButtonClickTransform>("Next", back, GUIModel.GuiActions.NextStage).transform.localPosition = new Vector3(-3f, -1f, 0f);

@@ -236,12 +236,12 @@ namespace Torvotor.DrumsRealGame.Game
                 OnScoreChange();
             }
             misses = 0;
+            missCombo = 0;
             if (OnMissesChange != null)
             {
                 OnMissesChange();
             }
             combo = 0;
-            missCombo = 0;
             currentStageObject.Reset();
             bonusMisses = 0;
             comboBooster = false;

@@ -121,8 +121,6 @@ namespace Torvotor.DrumsRealGame.Popups
 
             AdsManager.Instance.ShowBanner();
 
-            BonusesController.ResetBonuses();
-
             if(OnGameEnd != null)
                 OnGameEnd.Invoke();
 
@@ -143,6 +141,7 @@ namespace Torvotor.DrumsRealGame.Popups
                 AudioManager.Instance.GetAudioSource(Audio.AudioSourceNames.Effects).PlayOneShot(loseSound);
                 starsAnimation.ShowStars(0);
             }
+            BonusesController.ResetBonuses();
                 
 
             scorePoints.text = score.ToString();

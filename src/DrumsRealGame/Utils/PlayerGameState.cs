@@ -29,7 +29,7 @@ namespace Torvotor.DrumsRealGame.Utils
         {   "ACHIEVEMENT_ID_LEVELS_1", "ACHIEVEMENT_ID_LEVELS_2", "ACHIEVEMENT_ID_LEVELS_3", "ACHIEVEMENT_ID_LEVELS_4", "ACHIEVEMENT_ID_LEVELS_5"
         };
         string[] failedStagesConsts = new string[3]
-        {   "ACHIEVEMENT_ID_FAILED_1", "ACHIEVEMENT_ID_FAILED_2", "ACHIEVEMENT_ID_FAILED_2"};
+        {   "ACHIEVEMENT_ID_FAILED_1", "ACHIEVEMENT_ID_FAILED_2", "ACHIEVEMENT_ID_FAILED_3"};
         string[] missComboConsts = new string[3]
         {   "ACHIEVEMENT_ID_COMBO_1", "ACHIEVEMENT_ID_COMBO_2", "ACHIEVEMENT_ID_COMBO_3"};
 

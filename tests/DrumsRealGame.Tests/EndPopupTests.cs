@@ -1,0 +1,56 @@
+using Torvotor.DrumsRealGame.Game;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace DrumsRealGame.Tests
+{
+    public class EndPopupTests
+    {
+        [Fact]
+        public void NextPlaysTheNextStage()
+        {
+            using (Game game = new Game())
+            {
+                game.Do(Game.StartStageOne).Do(Game.PerfectStageOne).Do("tap Next", "wait 3");
+                string shown = game.Show();
+                Assert.DoesNotContain("\"stage passed\"", shown);
+                Assert.Contains("PartText \"Part 2\"", shown);
+                Assert.Contains("note on Drum_HiHat distance 0.00", shown);
+            }
+        }
+
+        [Fact]
+        public void NextAfterStageFiveLoadsTheNextLevel()
+        {
+            using (Game game = new Game())
+            {
+                game.Do("wait 6");
+                Drummer.UnlockLevelOneStages();
+                game.Do("tap Career", "wait 1", "tap Normal", "wait 1", "tap Level_1/Stages/Stage5", "wait 3", "tap UICloseBonusButton");
+                game.Play(42f, Drummer.Perfect);
+                Assert.Contains("\"stage passed\"", game.Show());
+
+                game.Do("tap Next", "wait 3");
+                Assert.Equal("Level3Party", SceneManager.GetActiveScene().name);
+                Assert.Equal(2, GameController.Instance.CurrentLvl);
+                Assert.Equal(1, GameController.Instance.CurrentStage);
+                Assert.Contains("BonusPart/UICloseBonusButton (tap: CloseBonusPart)", game.Show());
+            }
+        }
+
+        [Fact]
+        public void ChooseStageThenStageTwoPlaysStageTwo()
+        {
+            using (Game game = new Game())
+            {
+                game.Do(Game.StartStageOne).Do(Game.PerfectStageOne).Do("tap ChooseStage", "wait 1");
+                Assert.Contains("ChooseStagePart/Canvas/Title \"choose stage\"", game.Show());
+
+                game.Do("tap Level_1/Stages/Stage2", "wait 3");
+                string shown = game.Show();
+                Assert.Contains("PartText \"Part 2\"", shown);
+                Assert.Contains("note on Drum_HiHat distance 0.00", shown);
+            }
+        }
+    }
+}
