@@ -8,6 +8,7 @@ using TouchScript;
 using TouchScript.Gestures;
 using Torvotor.DrumsRealGame.Game;
 using Torvotor.DrumsRealGame.GUI;
+using Torvotor.DrumsRealGame.Popups;
 using Torvotor.TorvotorGUI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -195,6 +196,11 @@ namespace Player
             if (Touches.TakesTouch(go) && go.GetComponents<Gesture>().Any(g => g.enabled) && (button == null || button.enabled))
             {
                 text.Append(button != null ? " (tap: " + button.buttonClickAction + ")" : " (tap)");
+            }
+            if (go.GetComponent<StarsAnimation>() != null)
+            {
+                SpriteRenderer[] stars = go.GetComponentsInChildren<SpriteRenderer>();
+                text.Append(" stars " + stars.Count(star => star.color.a == 1f) + " of " + stars.Length);
             }
             NoteObject note = go.GetComponent<NoteObject>();
             if (note != null && note.drum != null && note.drum.Button != null)
