@@ -20,7 +20,7 @@ namespace DrumsRealGame.Tests
         }
 
         [Fact]
-        public void NextAfterStageFiveLoadsTheNextLevel()
+        public void StageFivePassedOpensTheNextLevelAndNextLoadsIt()
         {
             using (Game game = new Game())
             {
@@ -28,7 +28,13 @@ namespace DrumsRealGame.Tests
                 Drummer.UnlockLevelOneStages();
                 game.Do("tap Career", "wait 1", "tap Normal", "wait 1", "tap Level_1/Stages/Stage5", "wait 3", "tap UICloseBonusButton");
                 game.Play(42f, Drummer.Perfect);
+
+                SaveGame save = GameManager.Instance.SaveGame;
                 Assert.Contains("\"stage passed\"", game.Show());
+                Assert.Equal(2, save.GetLastUnlockedLevel());
+                Assert.Equal(1, save.GetLastUnlockedStage(2));
+                Assert.Equal(5, save.GetLastUnlockedStage(1));
+                Assert.Equal(1, GameManager.Instance.PlayerGameState.completeLevelsCount);
 
                 game.Do("tap Next", "wait 3");
                 Assert.Equal("Level3Party", SceneManager.GetActiveScene().name);

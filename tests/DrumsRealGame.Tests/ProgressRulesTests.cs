@@ -63,25 +63,6 @@ namespace DrumsRealGame.Tests
         }
 
         [Fact]
-        public void PassingStageFiveUnlocksTheNextLevelAndNoSixthStage()
-        {
-            using (Game game = new Game())
-            {
-                game.Do("wait 6");
-                Drummer.UnlockLevelOneStages();
-                game.Do("tap Career", "wait 1", "tap Normal", "wait 1", "tap Level_1/Stages/Stage5", "wait 3", "tap UICloseBonusButton");
-                game.Play(42f, Drummer.Perfect);
-
-                SaveGame save = GameManager.Instance.SaveGame;
-                Assert.Contains("stage passed", game.Show());
-                Assert.Equal(2, save.GetLastUnlockedLevel());
-                Assert.Equal(1, save.GetLastUnlockedStage(2));
-                Assert.Equal(5, save.GetLastUnlockedStage(1));
-                Assert.Equal(1, GameManager.Instance.PlayerGameState.completeLevelsCount);
-            }
-        }
-
-        [Fact]
         public void PassingAHardStageOpensTheHardStageOnly()
         {
             using (Game game = new Game())
