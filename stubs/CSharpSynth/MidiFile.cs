@@ -48,22 +48,6 @@ namespace CSharpSynth.Midi
                         ? MidiHelper.MidiChannelEvent.Note_On
                         : MidiHelper.MidiChannelEvent.Note_Off;
                     result.parameter1 = (byte)note.NoteNumber;
-                    result.parameter2 = (byte)note.Velocity;
-                    break;
-                case NAudio.Midi.MidiCommandCode.KeyAfterTouch:
-                    result.midiChannelEvent = MidiHelper.MidiChannelEvent.Note_Aftertouch;
-                    break;
-                case NAudio.Midi.MidiCommandCode.ControlChange:
-                    result.midiChannelEvent = MidiHelper.MidiChannelEvent.Controller;
-                    break;
-                case NAudio.Midi.MidiCommandCode.PatchChange:
-                    result.midiChannelEvent = MidiHelper.MidiChannelEvent.Program_Change;
-                    break;
-                case NAudio.Midi.MidiCommandCode.ChannelAfterTouch:
-                    result.midiChannelEvent = MidiHelper.MidiChannelEvent.Channel_Aftertouch;
-                    break;
-                case NAudio.Midi.MidiCommandCode.PitchWheelChange:
-                    result.midiChannelEvent = MidiHelper.MidiChannelEvent.Pitch_Bend;
                     break;
                 default:
                     NAudio.Midi.TempoEvent tempo = source as NAudio.Midi.TempoEvent;
@@ -85,9 +69,8 @@ namespace CSharpSynth.Midi
     public class MidiEvent
     {
         public MidiHelper.MidiChannelEvent midiChannelEvent;
-        // Note events: the key and the velocity.
+        // Note events: the key.
         public byte parameter1;
-        public byte parameter2;
         // Ticks since the previous event of its track; after MidiSequencer.LoadMidi, the absolute time in samples.
         public uint deltaTime;
 
@@ -102,12 +85,7 @@ namespace CSharpSynth.Midi
         {
             None,
             Note_On,
-            Note_Off,
-            Note_Aftertouch,
-            Controller,
-            Program_Change,
-            Channel_Aftertouch,
-            Pitch_Bend
+            Note_Off
         }
     }
 }

@@ -56,11 +56,6 @@ namespace UnityEngine
             }
         }
 
-        public AnimationState this[string name]
-        {
-            get { return states.Find(s => s.name == name); }
-        }
-
         public void AddClip(AnimationClip clip, string newName)
         {
             states = new List<AnimationState>(states);
@@ -80,7 +75,7 @@ namespace UnityEngine
 
         public bool Play(string animation)
         {
-            AnimationState state = this[animation];
+            AnimationState state = states.Find(s => s.name == animation);
             return state != null && Start(state.clip);
         }
 

@@ -36,24 +36,10 @@ namespace UnityEngine.UI
 
     public class Slider : Behaviour
     {
-        private float minValueField;
-        private float maxValueField = 1f;
         private float valueField;
         private UnityEvent<float> onValueChangedField = new UnityEvent<float>();
 
-        public float minValue
-        {
-            get { return minValueField; }
-            set { minValueField = value; valueField = Clamp(valueField); }
-        }
-
-        public float maxValue
-        {
-            get { return maxValueField; }
-            set { maxValueField = value; valueField = Clamp(valueField); }
-        }
-
-        // Clamped to the range; a change raises onValueChanged.
+        // Clamped to 0..1; a change raises onValueChanged.
         public float value
         {
             get { return valueField; }
@@ -76,7 +62,7 @@ namespace UnityEngine.UI
 
         private float Clamp(float v)
         {
-            return v < minValueField ? minValueField : (v > maxValueField ? maxValueField : v);
+            return v < 0f ? 0f : (v > 1f ? 1f : v);
         }
     }
 
