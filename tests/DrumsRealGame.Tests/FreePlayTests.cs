@@ -36,6 +36,17 @@ namespace DrumsRealGame.Tests
         }
 
         [Fact]
+        public void BackKeyDuringAPausedSongLeavesAMenuThatTakesTaps()
+        {
+            using (Game game = new Game())
+            {
+                game.Do(LevelOneSongs).Do("tap Lvl1Song", "tap UIPlayAudioButton", "wait 1", "tap UIPauseButton", "wait 1", "back", "wait 3");
+                Assert.Equal(1f, Time.timeScale);
+                Assert.Contains("MainMenu/Career (tap: Career)", game.Show());
+            }
+        }
+
+        [Fact]
         public void LockedSongSaysWhichStageUnlocksIt()
         {
             using (Game game = new Game())

@@ -89,6 +89,11 @@ namespace Torvotor.DrumsRealGame.Game.Levels
             }
             else
             {
+                if (GameController.Instance.IsGamePaused)
+                {
+                    GameController.Instance.IsGamePaused = false;
+                    Time.timeScale = 1;
+                }
                 GameManager.Instance.LoadMainMenu();
             }
         }
