@@ -37,7 +37,7 @@ namespace DrumsRealGame.Tests
                 Assert.Contains("CounterDown/Object/Text \"2\"", shown);
                 Assert.Contains("HUD/ScoreGUI/Misses \"misses: 3\"", shown);
 
-                game.Do("wait 5.16", "tap Drum_Kick", "wait 0.9833", "tap Drum_HiHat", "wait 4");
+                game.Do("wait 4.66", "tap Drum_Kick", "wait 0.9833", "tap Drum_HiHat", "wait 4");
                 shown = game.Show();
                 Assert.Contains("\"stage passed\"", shown);
                 Assert.Contains("Canvas/Miss/Number \"3 x -25\"", shown);

@@ -45,6 +45,36 @@ namespace DrumsRealGame.Tests
         }
 
         [Fact]
+        public void NextAfterTheLastStageOfTheLastLevelGoesToTheMainMenuWhereLevelsStillLoad()
+        {
+            using (Game game = new Game())
+            {
+                game.Do("wait 6");
+                SaveGame save = GameManager.Instance.SaveGame;
+                for (int level = 1; level <= 4; level++)
+                {
+                    save.UnlockNextLevel(level);
+                }
+                for (int stage = 2; stage <= 5; stage++)
+                {
+                    save.UnlockNextStage(5);
+                }
+                game.Do("tap Career", "wait 1", "tap Normal", "wait 1", "tap Level_5/Stages/Stage5", "wait 3", "tap UICloseBonusButton");
+                game.Play(50f, Drummer.Perfect);
+                Assert.Contains("EndEndGame/UIEndGameNextButton (tap: EndGameNext)", game.Show());
+
+                game.Do("tap UIEndGameNextButton", "wait 3");
+                Assert.Contains("Normal/Stars stars 3 of 3", game.Show());
+                game.Do("tap Next", "wait 3");
+                Assert.Equal("MainMenuScene", SceneManager.GetActiveScene().name);
+                Assert.Equal(5, GameController.Instance.CurrentLvl);
+
+                game.Do("tap Career", "wait 1", "tap Normal", "wait 1", "tap Level_1/Stages/Stage1", "wait 1");
+                Assert.Equal("Level1Garage", SceneManager.GetActiveScene().name);
+            }
+        }
+
+        [Fact]
         public void ChooseStageThenStageTwoPlaysStageTwo()
         {
             using (Game game = new Game())

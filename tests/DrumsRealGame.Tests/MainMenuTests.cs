@@ -53,6 +53,19 @@ namespace DrumsRealGame.Tests
         }
 
         [Fact]
+        public void BackKeyAtTheRootAfterFreePlayAsksBeforeQuitting()
+        {
+            using (Game game = new Game())
+            {
+                game.Do("wait 6", "tap FreePlay", "wait 1", "back", "wait 1");
+                Assert.Contains("MainMenu/Career (tap: Career)", game.Show());
+
+                game.Do("back", "wait 1");
+                Assert.Contains("ExitPopup/FullScreenPopup/UIYesQuitButton (tap: Yes_Quit)", game.Show());
+            }
+        }
+
+        [Fact]
         public void RateUsAndExternalAdButtonsOpenTheirStoreLinks()
         {
             using (Game game = new Game(seed: 1))

@@ -21,7 +21,7 @@ namespace DrumsRealGame.Tests
 
                 game.Do("tap UIPlayButton", "wait 0.5");
                 Assert.Contains("CounterDown/Object/Text \"2\"", game.Show());
-                game.Do("wait 3");
+                game.Do("wait 2.5");
                 Assert.Equal(1f, Time.timeScale);
                 Assert.Contains("note on Drum_SnareDrum distance 0.00", game.Show());
             }

@@ -59,6 +59,22 @@ namespace DrumsRealGame.Tests
             }
         }
 
+        // Notes 1-4 hit; the snare tapped while note 5 is still far above its target.
+        [Fact]
+        public void AMissAfterAHitOnTheSameDrumScoresTheMissPointsOnly()
+        {
+            using (Game game = new Game())
+            {
+                game.Do(Game.StartStageOne);
+                game.Play(6.6f, Drummer.Perfect);
+                int before = ScoreController.Score;
+                game.Do("tap Drum_SnareDrum");
+
+                Assert.Contains("Drum_SnareDrum/HitController/Miss", game.Show());
+                Assert.Equal(before + Constants.Scores.MISS_POINTS, ScoreController.Score);
+            }
+        }
+
         [Fact]
         public void ComboBoosterBonusDoublesTheCombo()
         {

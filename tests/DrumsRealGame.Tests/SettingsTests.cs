@@ -162,6 +162,39 @@ namespace DrumsRealGame.Tests
             }
         }
 
+        [Fact]
+        public void MenuMusicSwitchedBackOnPlaysAtTheMusicVolume()
+        {
+            using (Game game = new Game())
+            {
+                game.Do("wait 6", "tap UISettingsButton", "slide AudioSlider 0.2", "tap MenuMusic", "wait 1.5", "tap MenuMusic", "wait 1.5");
+
+                Assert.True(Music().isPlaying);
+                Assert.Equal(0.2f, Music().volume, 3);
+            }
+        }
+
+        [Fact]
+        public void SettingsSavedWithFewerEntriesResetToTheDefaults()
+        {
+            string prefs = NewPrefsFile("true", "1", "0.2", "false", "true", "false", "0.3", "true");
+            try
+            {
+                using (Game game = new Game(prefs))
+                {
+                    game.Do("wait 6", "tap UISettingsButton");
+
+                    Assert.Contains("MenuMusic [on]", game.Show());
+                    Assert.True(Music().isPlaying);
+                    Assert.Equal(Defaults, Settings.Instance.values);
+                }
+            }
+            finally
+            {
+                File.Delete(prefs);
+            }
+        }
+
         private static float Mixer(string name)
         {
             Assert.True(AudioManager.Instance.audioMixer.GetFloat(name, out float value));

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Torvotor.DrumsRealGame.Game;
 using Torvotor.DrumsRealGame.Utils;
+using UnityEngine;
 using Xunit;
 
 namespace DrumsRealGame.Tests
@@ -66,6 +68,23 @@ namespace DrumsRealGame.Tests
 
     public class TrackRulesTests
     {
+        // Past the pool's first fifteen notes, each spawn grows the pool by another note.
+        [Fact]
+        public void EachNoteSpawnedPastThePoolSizeIsANewObject()
+        {
+            using (Game game = new Game())
+            {
+                game.Do(Game.StartStageOne);
+                List<GameObject> spawned = new List<GameObject>();
+                for (int note = 0; note < 17; note++)
+                {
+                    spawned.Add(ObjectPooler.Pooler.SpawnObject());
+                }
+
+                Assert.Equal(17, spawned.Distinct().Count());
+            }
+        }
+
         // E_Lvl1 (Normal): four parts of eight notes split by three markers, then the closing note; Lvl1 (Hard): ten a part.
         // Stage 1 plays to the first marker, stage 2 from the first marker, stage 4 to the end but the closing note,
         // stage 5 the whole track but the closing note.

@@ -37,7 +37,7 @@ namespace Torvotor.DrumsRealGame.Game
 				Debug.Log ("PlayMenuMusic 2");
 				musicAudioSource.time=2;
 				musicAudioSource.loop = true;
-				musicAudioSource.volume = 1;
+				musicAudioSource.volume = GameManager.Instance.SettingsInstance.GetFloatValue (Settings.SettingsValuesNames.AudioVolume);
 				musicAudioSource.Play ();
 			}
 			else if(musicAudioSource.isPlaying)
@@ -71,19 +71,20 @@ namespace Torvotor.DrumsRealGame.Game
 		IEnumerator FadeUpCoroutine(AudioSource audioSource)
 		{
 			float t = audioSource.volume;
+			float volume = GameManager.Instance.SettingsInstance.GetFloatValue (Settings.SettingsValuesNames.AudioVolume);
 
-			while (t<1)
+			while (t<volume)
 			{
 				t += Time.deltaTime;
 				audioSource.volume = t*1f;
 				yield return 0;
 			}
-			audioSource.volume = 1;
+			audioSource.volume = volume;
 		}
 
 		IEnumerator FadeDownCoroutine(AudioSource audioSource)
 		{
-			float t = 1;
+			float t = audioSource.volume;
 
 			while (t>0)
 			{

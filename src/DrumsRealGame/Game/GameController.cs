@@ -201,7 +201,7 @@ namespace Torvotor.DrumsRealGame.Game
             get { return currentLvl; }
             set
             {
-                if (currentLvl < 6)
+                if (value < 6)
                 {
                     currentLvl = value;
 
@@ -264,7 +264,7 @@ namespace Torvotor.DrumsRealGame.Game
             Debug.Log("currentLvl: " + totalLvl);
             Analytics.CustomEvent("gameStart", new System.Collections.Generic.Dictionary<string, object>
                 {
-                  { "level", currentLvl },
+                  { "level", totalLvl },
                 });
 
             midiPlayer.ResetGame();
@@ -347,7 +347,7 @@ namespace Torvotor.DrumsRealGame.Game
             Debug.Log("currentLvl: " + totalLvl);
             Analytics.CustomEvent("gameOver", new System.Collections.Generic.Dictionary<string, object>
             {
-              { "level", currentLvl },
+              { "level", totalLvl },
             });
 
             midiPlayer.GameOver();
@@ -431,7 +431,7 @@ namespace Torvotor.DrumsRealGame.Game
                 int totalLvl = (currentLvl - 1) * 5 + currentStage;
                 Analytics.CustomEvent("gameWin", new System.Collections.Generic.Dictionary<string, object>
                     {
-                      { "level", currentLvl },
+                      { "level", totalLvl },
                     });
                 ScoreController.SetBonuses();
 

@@ -64,6 +64,7 @@ namespace Torvotor.DrumsRealGame.Game {
           ScoreController.Misses = 1;
           this.ShowHit(HitController.HitKind.Miss);
           this.hitThat = false;
+          this.score = 0;
         }
         else if ((double) this.distance <= 1.0 && (double) this.distance > 0.5) {
           ScoreController.Combo = 1;

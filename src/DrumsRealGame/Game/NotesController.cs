@@ -118,6 +118,7 @@ namespace Torvotor.DrumsRealGame.Game
                     updateNote.ResetNote();
                     drumList.Remove(tmpDrum);
                     noteList.Remove(updateNote);
+                    continue;
                 }
 
                 i++;

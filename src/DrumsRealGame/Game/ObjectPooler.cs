@@ -97,7 +97,8 @@ namespace Torvotor.DrumsRealGame.Game
 
             if (canGrow == true)
             {
-                return CreateObject(true);
+                CreateObject();
+                return SpawnObject();
             }
 
             return null;

@@ -105,7 +105,7 @@ namespace Torvotor.DrumsRealGame.Game
 			catch (Exception)
 			{
 				ResetSettings();
-				return 0;
+				return float.Parse(values[((int)settingsValueName)]);
 			}
 		}
 
@@ -130,7 +130,7 @@ namespace Torvotor.DrumsRealGame.Game
 
 		public bool GetBoolValue(SettingsValuesNames settingsValueName)
 		{
-			if (values == null)
+			if (values == null || values.Length < settingsPositionsCount)
 			{
 				ResetSettings();
 			}

@@ -601,7 +601,7 @@ namespace Torvotor.DrumsRealGame.Popups
                 }
 
 
-                if (IsActive)
+                if (audioButton.IsActive)
                 {
                     if (GameController.Instance.IsGamePaused)
                     {

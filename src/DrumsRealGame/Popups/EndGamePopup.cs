@@ -132,7 +132,8 @@ namespace Torvotor.DrumsRealGame.Popups
                 passedTitle.SetActive(true);
                 SetButtons(true);
                 AudioManager.Instance.GetAudioSource(Audio.AudioSourceNames.Effects).PlayOneShot(winSound);
-                starsAnimation.ShowStars(GameManager.Instance.SaveGame.GetStarsNumber(stageObject.MissesCount));
+                if (!GameController.Instance.IsGameFinish)
+                    starsAnimation.ShowStars(GameManager.Instance.SaveGame.GetStarsNumber(stageObject.MissesCount));
             }
             else
             {
@@ -227,6 +228,7 @@ namespace Torvotor.DrumsRealGame.Popups
                     settingsPanel.Hide();
                     endEndPart.gameObject.SetActive(false);
                     normalPart.gameObject.SetActive(true);
+                    starsAnimation.ShowStars(GameManager.Instance.SaveGame.GetStarsNumber(ScoreController.currentStageObject.MissesCount));
                     break;
 
                 case GUIModel.GuiActions.RepeatLevel:
@@ -264,6 +266,7 @@ namespace Torvotor.DrumsRealGame.Popups
                 if (GameController.Instance.CurrentLvl == 5)
                 {
                     GameManager.Instance.LoadMainMenu();
+                    return;
                 }
 
                 GameManager.Instance.MidiPlayer.ResetPlayer();

@@ -55,7 +55,7 @@ namespace Torvotor.DrumsRealGame.Utils
 						Vector3 startScale = Vector3.one;
 						Vector3 destScale = Vector3.one * 1.5f;
 
-						if (value >= 0) {
+						if (value > 0) {
 
 								text.text = value.ToString ();
 						} else {
@@ -74,7 +74,7 @@ namespace Torvotor.DrumsRealGame.Utils
 
 						transform.localScale = destScale;
 
-						if (value >= 0) {
+						if (value > 0) {
 
 								StartCoroutine (CountingDown (value - 1));
 						} else {

@@ -354,7 +354,7 @@ namespace Torvotor.DrumsRealGame.Utils
 				{
 						Drum tmpDrum = null;
 						
-						int drumNumber = 0; 
+						int drumNumber = -1; 
 				
 						keyNote += 12; 
 				
@@ -407,7 +407,7 @@ namespace Torvotor.DrumsRealGame.Utils
 								}
 						}
 
-						if (drumNumber != 21) {
+						if (drumNumber != 21 && drumNumber != -1) {
 
 								try {
 									tmpDrum = new Drum (drumNumber, counter, startTime, endTime, drumsGui.DrumsList [drumNumber]);

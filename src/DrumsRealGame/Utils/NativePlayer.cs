@@ -19,8 +19,9 @@ namespace Torvotor.DrumsRealGame.Utils
 		public int ReLoadSound(string songName, int oldID)
 		{
 			AudioCenter.unloadSound(oldID);
+			soundsList.Remove(oldID);
 			
-			return AudioCenter.loadSound(songName);
+			return LoadSound(songName);
 		}
 		
 		public void UnLoadAllSounds()

@@ -127,7 +127,7 @@ namespace Torvotor.DrumsRealGame.Utils
             foreach (RectTransform rTransform in rTransforms)
             {
                 rTransform.offsetMax = new Vector2(rTransform.offsetMax.x,
-                    rTransform.offsetMax.y - ((GleyPlugins.Torvotor.AdsManager.Instance.GetBannerHeightPx() - 3f) * 600 / Screen.height));
+                    -((GleyPlugins.Torvotor.AdsManager.Instance.GetBannerHeightPx() - 3f) * 600 / Screen.height));
             }
         }
     }

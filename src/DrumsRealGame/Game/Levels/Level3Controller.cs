@@ -49,7 +49,8 @@ namespace Torvotor.DrumsRealGame.Game.Levels {
         yield return (object) new WaitForSeconds(0.25f);
         this.lights.EnableLights();
         yield return (object) new WaitForSeconds(0.25f);
-        this.lights.DisableLights();
+        if (this.lightsState != Level3Controller.LightsState.On)
+          this.lights.DisableLights();
       }
       yield return (object) new WaitForEndOfFrame();
       this.StartCoroutine(this.BlinkLights());

@@ -199,8 +199,8 @@ namespace Torvotor.DrumsRealGame.Game.Levels
         {
             GameController.Instance.LevelDifficulty = diff;
             
-            playAnimation.Play();
             ShowPart(MenuParts.Levels);
+            playAnimation.Play();
         }
         
         void MenuBack()
@@ -213,6 +213,7 @@ namespace Torvotor.DrumsRealGame.Game.Levels
                      GameController.Instance.GameMode == GameController.GameModes.FreePlay)
             {
                 ShowPart(MenuParts.MainMenu);
+                GameController.Instance.GameMode = GameController.GameModes.Career;
             }
             else if (rateUsPopup.IsActive)
             {
