@@ -60,18 +60,18 @@ namespace Player
                 case "tap" when words.Length == 2:
                     Touch(words[1], go => Touches.Tap(go));
                     break;
-                case "pan" when words.Length == 3:
-                    Touch(words[1], go => Touches.Pan(go, Number(words[2])));
+                case "pan" when words.Length == 3 && Number(words[2], out float dx):
+                    Touch(words[1], go => Touches.Pan(go, dx));
                     break;
-                case "slide" when words.Length == 3:
-                    Slide(words[1], Number(words[2]));
+                case "slide" when words.Length == 3 && Number(words[2], out float value):
+                    Slide(words[1], value);
                     break;
                 case "back":
                     Engine.Back();
                     Engine.Frame();
                     break;
-                case "wait" when words.Length == 2:
-                    Engine.Wait(Number(words[1]));
+                case "wait" when words.Length == 2 && Number(words[1], out float seconds):
+                    Engine.Wait(seconds);
                     break;
                 case "quit":
                     Engine.Quit = true;
@@ -88,9 +88,9 @@ namespace Player
             return Running;
         }
 
-        private static float Number(string word)
+        private static bool Number(string word, out float number)
         {
-            return float.Parse(word, CultureInfo.InvariantCulture);
+            return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
         }
 
         private void Touch(string path, Func<GameObject, bool> touch)
