@@ -60,6 +60,15 @@ namespace Torvotor.MoreApps
             GleyPlugins.Torvotor.AdsManager.Instance.ShowBanner();
         }
 
+        private void OnDestroy()
+        {
+            prepareToGenerateDefaultList();
+            foreach (InstallerAppInfo item in appInstaller.Apps.Values)
+            {
+                item.OnIconWasLoaded -= AppInstaller_OnImageLoaded;
+            }
+        }
+
         private void Update()
         {
             if (Input.GetKeyDown(KeyCode.Escape))
@@ -116,6 +125,7 @@ namespace Torvotor.MoreApps
 
             foreach (InstallerAppInfo item in appInstaller.Apps.Values)
             {
+                item.OnIconWasLoaded -= AppInstaller_OnImageLoaded;
                 item.OnIconWasLoaded += AppInstaller_OnImageLoaded;
                 torvotorApi.LoadIcon(item, ICON_SIZE);
                 

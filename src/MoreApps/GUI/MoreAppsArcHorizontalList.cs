@@ -77,6 +77,7 @@ namespace Torvotor.MoreApps.GUI
 				GetListParameters();
 				StartCoroutine(Interval());
 
+				MyAction -= ReturnItemAction;
 				MyAction += ReturnItemAction;
 			}
 		}
@@ -115,7 +116,7 @@ namespace Torvotor.MoreApps.GUI
 			{
 				breakeReturnCou = false;
 				releaseChange = true;
-				StopCoroutine(ReturnItemtoCenter());
+				StopCoroutine("ReturnItemtoCenter");
 
 				OnStopMoving();
 			}
@@ -127,7 +128,7 @@ namespace Torvotor.MoreApps.GUI
 			{
 				if (releaseChange)
 				{
-					StartCoroutine(ReturnItemtoCenter());
+					StartCoroutine("ReturnItemtoCenter");
 				}
 				breakeReturnCou = true;
 			}
@@ -178,6 +179,7 @@ namespace Torvotor.MoreApps.GUI
 			GameObject iconObj = obj.gameObject;
 			iconObj.transform.localPosition = new Vector3(counter, 0, -1);
 			RefreshListParameters();
+			SplitListItems();
 			counter -= RowsDifference;
 		}
 
@@ -223,8 +225,8 @@ namespace Torvotor.MoreApps.GUI
 		}
 		protected void ReturnItemAction()
 		{
-			StopCoroutine(ReturnItemtoCenter());
-			StartCoroutine(ReturnItemtoCenter());
+			StopCoroutine("ReturnItemtoCenter");
+			StartCoroutine("ReturnItemtoCenter");
 		}
 		protected IEnumerator MoveListWithoutDump(float distance)
 		{

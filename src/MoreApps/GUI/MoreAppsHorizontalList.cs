@@ -116,6 +116,7 @@ namespace Torvotor.MoreApps.GUI
             GameObject iconObj = obj.gameObject;           
             iconObj.transform.localPosition = new Vector3(counter, 0, -1);
             RefreshListParameters();
+            SplitListItems();
 
             float size = rowSize.x;
             counter -= (size + rowsDifference);
@@ -193,7 +194,7 @@ namespace Torvotor.MoreApps.GUI
             }
         }
 
-        private void SplitListItems()
+        protected void SplitListItems()
         {            
             if (listChildCounts > 0)
             {
@@ -297,7 +298,7 @@ namespace Torvotor.MoreApps.GUI
                     float posX = Mathf.Lerp(ListObject.transform.localPosition.x, destinationPosX, Time.deltaTime * dumpTimeMultiplier);
                     ListObject.transform.localPosition = new Vector3(posX, posY, -1);
 
-                    if (Mathf.Abs(Mathf.Abs(destinationPosX) - Mathf.Abs(ListObject.transform.localPosition.x)) < 0.5 && stop)
+                    if (Mathf.Abs(destinationPosX - ListObject.transform.localPosition.x) < 0.5 && stop)
                     {
                         running = false;
                     }
@@ -323,7 +324,7 @@ namespace Torvotor.MoreApps.GUI
                 StartCoroutine(MoveListCou(distance));
             } else
             {
-                StartCoroutine(DumpOnEnd());
+                StartCoroutine("DumpOnEnd");
             }
         }
     }

@@ -242,11 +242,11 @@ namespace Torvotor.MoreApps.GUI
                 Image a = obj.GetComponent<Image>();
                 if (a)
                 {
-                    if ((rowSize.y) < a.rectTransform.rect.height)
+                    if ((rowSize.y) < a.rectTransform.rect.height * scale.y)
                     {
                         rowSize.y = a.rectTransform.rect.height * scale.y;
                     }
-                    if ((rowSize.x) < a.rectTransform.rect.width)
+                    if ((rowSize.x) < a.rectTransform.rect.width * scale.x)
                     {
                         rowSize.x = a.rectTransform.rect.width * scale.x;
                     }
