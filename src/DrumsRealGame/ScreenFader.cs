@@ -44,12 +44,10 @@ namespace Torvotor.DrumsRealGame
         IEnumerator FadeOutCoroutine()
         {
             float time = 0.0f;
-            int count = sprites.Length;
             while (time < 1.0f)
             {
                 sprites[0].color = Color.Lerp(clearColor, whiteColor, time);
-                Color tmpColor = Color.Lerp(clearColor, whiteColor, time);
-                sprites[1].color = tmpColor;
+                sprites[1].color = Color.Lerp(clearColor, whiteColor, time);
 
                 time += Time.deltaTime / speed;
                 yield return null;

@@ -44,11 +44,11 @@ namespace Torvotor.DrumsRealGame.Game
 
     public static GameManager Instance {
       get {
-        if ((UnityEngine.Object) GameManager.instance == (UnityEngine.Object) null) {
-          GameManager.instance = UnityEngine.Object.Instantiate<GameManager>(Resources.Load<GameManager>("Prefabs/GameManager"));
-          if ((UnityEngine.Object) GameManager.instance == (UnityEngine.Object) null)
-            Debug.LogError((object) "GameManager prefab not found in resources path: Prefabs/GameManager");
-          UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object) GameManager.instance);
+        if (GameManager.instance == null) {
+          GameManager.instance = UnityEngine.Object.Instantiate<GameManager>(Resources.Load<GameManager>(PREFAB_PATH));
+          if (GameManager.instance == null)
+            Debug.LogError("GameManager prefab not found in resources path: Prefabs/GameManager");
+          UnityEngine.Object.DontDestroyOnLoad(GameManager.instance);
         }
         return GameManager.instance;
       }
@@ -104,8 +104,7 @@ namespace Torvotor.DrumsRealGame.Game
 
     public bool InLevelsScenes {
       get {
-        Scene activeScene = SceneManager.GetActiveScene();
-        return this.gameLevelsNumber.Contains(((Scene) activeScene).buildIndex);
+        return this.gameLevelsNumber.Contains(SceneManager.GetActiveScene().buildIndex);
       }
     }
 
@@ -114,12 +113,12 @@ namespace Torvotor.DrumsRealGame.Game
       this.InitSaveGame();
       this.InitPlayerGameState();
       this.InitPerformancesSettings();
-      this.gameController = ((Component) this).GetComponent<GameController>();
-      this.midiPlayer = ((Component) this).GetComponent<MidiPlayer>();
-      this.nativePlayer = ((Component) this).GetComponent<NativePlayer>();
-      this.purchasingManager = ((Component) this).GetComponent<PurchasingManager>();
-      this.audioGameManager = ((Component) this).gameObject.AddComponent<AudioGameManager>();
-      this.audioSourcePool = ((Component) this).GetComponent<AudioSourcePool>();
+      this.gameController = this.GetComponent<GameController>();
+      this.midiPlayer = this.GetComponent<MidiPlayer>();
+      this.nativePlayer = this.GetComponent<NativePlayer>();
+      this.purchasingManager = this.GetComponent<PurchasingManager>();
+      this.audioGameManager = this.gameObject.AddComponent<AudioGameManager>();
+      this.audioSourcePool = this.GetComponent<AudioSourcePool>();
     }
 
     private void Start() {
@@ -165,10 +164,10 @@ namespace Torvotor.DrumsRealGame.Game
 
     public void LoadMainMenu() 
       {
-      AdsManager.Instance.TryShowFullScreenAd((Action)(() =>
+      AdsManager.Instance.TryShowFullScreenAd(() =>
       {
-        SceneManager.LoadScene("MainMenuScene");
-      }), false);
+        SceneManager.LoadScene(Constants.ScenesNames.MAIN_MENU);
+      }, false);
     }
 
     public void SaveSettings() {
@@ -190,14 +189,14 @@ namespace Torvotor.DrumsRealGame.Game
     }
 
     public void AdMobManager_OnFullScreenShow() {
-      Debug.LogWarning((object) "AdMobManager_OnFullScreenShow");
+      Debug.LogWarning("AdMobManager_OnFullScreenShow");
       this.StopCoroutine("MuteMasterMusic");
       this.StartCoroutine("MuteMasterMusic");
     }
 
     private void AdMobManager_OnFullScreenClose() {
       this.StopCoroutine("MuteMasterMusic");
-      Debug.LogWarning((object) "AdMobManager_OnFullScreenClose");
+      Debug.LogWarning("AdMobManager_OnFullScreenClose");
       this.audioManager.AudioMixerSetParameter(AudioManager.AudioMixerParameters.MasterVolume, 0.0f);
       if (!this.actionAfterCloseFullAd)
         return;
@@ -206,18 +205,18 @@ namespace Torvotor.DrumsRealGame.Game
 
     private IEnumerator MuteMasterMusic() {
       float time = 1f;
-      while ((double) time > 0.0) {
+      while (time > 0.0f) {
         time -= Time.deltaTime;
         this.audioManager.AudioMixerSetParameter(AudioManager.AudioMixerParameters.MasterVolume, Mathf.Lerp(-25f, 0.0f, time));
-        yield return (object) null;
+        yield return null;
       }
       this.audioManager.AudioMixerSetParameter(AudioManager.AudioMixerParameters.MasterVolume, -80f);
     }
 
     private void InitPerformancesSettings() {
-      if ((double) SystemInfo.systemMemorySize < 700.0)
+      if (SystemInfo.systemMemorySize < 700)
         this.lowMemory = true;
-      if ((double) Camera.main.pixelWidth > 1200.0 && !this.lowMemory)
+      if (Camera.main.pixelWidth > 1200 && !this.lowMemory)
         QualitySettings.masterTextureLimit = 0;
       else
         QualitySettings.masterTextureLimit = 1;
@@ -290,8 +289,8 @@ namespace Torvotor.DrumsRealGame.Game
 
       public void StartNoAdsPayment(UnityEngine.Events.UnityAction<bool> NoAdsBuyResult) 
       {
-        PurchasingManager.PurchaseFail += (PurchasingManager.OnStore)((product) => NoAdsBuyResult(false));
-        PurchasingManager.PurchaseSuccess += (PurchasingManager.OnStore)((product) => NoAdsBuyResult(true));
+        PurchasingManager.PurchaseFail += (product) => NoAdsBuyResult(false);
+        PurchasingManager.PurchaseSuccess += (product) => NoAdsBuyResult(true);
         PurchasingManager.BuyProduct("noads");
       }
    }

@@ -14,7 +14,7 @@ namespace Torvotor.DrumsRealGame.Game {
         this.gameState = value;
         if (GameModel.OnGameStateChange != null)
           GameModel.OnGameStateChange(this.gameState);
-        Debug.Log((object) ("gameState: " + (object) this.gameState));
+        Debug.Log("gameState: " + this.gameState);
       }
     }
 

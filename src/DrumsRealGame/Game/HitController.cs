@@ -15,32 +15,32 @@ namespace Torvotor.DrumsRealGame.Game {
 
     private GameObject Miss {
       get {
-        if ((UnityEngine.Object) this.miss == (UnityEngine.Object) null)
-          this.miss = ((Component) this.transform.Find("Miss")).gameObject;
+        if (this.miss == null)
+          this.miss = this.transform.Find("Miss").gameObject;
         return this.miss;
       }
     }
 
     private GameObject Good {
       get {
-        if ((UnityEngine.Object) this.good == (UnityEngine.Object) null)
-          this.good = ((Component) this.transform.Find("Good")).gameObject;
+        if (this.good == null)
+          this.good = this.transform.Find("Good").gameObject;
         return this.good;
       }
     }
 
     private GameObject Brilliant {
       get {
-        if ((UnityEngine.Object) this.brilliant == (UnityEngine.Object) null)
-          this.brilliant = ((Component) this.transform.Find("Brilliant")).gameObject;
+        if (this.brilliant == null)
+          this.brilliant = this.transform.Find("Brilliant").gameObject;
         return this.brilliant;
       }
     }
 
     private GameObject Perfect {
       get {
-        if ((UnityEngine.Object) this.perfect == (UnityEngine.Object) null)
-          this.perfect = ((Component) this.transform.Find("Perfect")).gameObject;
+        if (this.perfect == null)
+          this.perfect = this.transform.Find("Perfect").gameObject;
         return this.perfect;
       }
     }
@@ -59,14 +59,14 @@ namespace Torvotor.DrumsRealGame.Game {
       this.waveHit = false;
       if (!pointsRecorded) {
         this.distance = Mathf.Abs(targetPosY - notePosY);
-        if ((double) this.distance > 1.0) {
+        if (this.distance > minMissDistance) {
           ScoreController.Combo = 0;
           ScoreController.Misses = 1;
           this.ShowHit(HitController.HitKind.Miss);
           this.hitThat = false;
           this.score = 0;
         }
-        else if ((double) this.distance <= 1.0 && (double) this.distance > 0.5) {
+        else if (this.distance <= minMissDistance && this.distance > 0.5) {
           ScoreController.Combo = 1;
           ScoreController.MissCombo = 0;
           ++ScoreController.currentStageObject.GoodCount;
@@ -74,7 +74,7 @@ namespace Torvotor.DrumsRealGame.Game {
           this.ShowHit(HitController.HitKind.Good);
           this.waveHit = false;
         }
-        else if ((double) this.distance <= 0.5 && (double) this.distance > 0.25) {
+        else if (this.distance <= 0.5 && this.distance > 0.25) {
           ScoreController.Combo = 1;
           ScoreController.MissCombo = 0;
           ++ScoreController.currentStageObject.BrilliantCount;
@@ -82,7 +82,7 @@ namespace Torvotor.DrumsRealGame.Game {
           this.ShowHit(HitController.HitKind.Brilliant);
           this.waveHit = true;
         }
-        else if ((double) this.distance <= 0.25) {
+        else if (this.distance <= 0.25) {
           ScoreController.Combo = 1;
           ScoreController.MissCombo = 0;
           ++ScoreController.currentStageObject.PerfectCount;

@@ -68,7 +68,7 @@ namespace Torvotor.DrumsRealGame.Game
 				tmpDrum = drumList[i];
 
                 updateNote = noteList[i];
-                updateNote.Move((visualTime - (float)tmpDrum.StartTime + 0.1f) / ((float)(tmpDrum.EndTime - tmpDrum.StartTime)));
+                updateNote.Move((visualTime - tmpDrum.StartTime + 0.1f) / (tmpDrum.EndTime - tmpDrum.StartTime));
 
                 if (!tmpDrum.isSheduled)
                 {

@@ -146,7 +146,7 @@ namespace Torvotor.DrumsRealGame.Game
 
         private GameObject CreateObject(bool activateObject = false)
         {
-            GameObject go = (GameObject)Instantiate(pooledObject);
+            GameObject go = Instantiate(pooledObject);
             go.transform.parent = pooler.transform;
             go.transform.SetAsFirstSibling();
             go.name += pooledCount;

@@ -52,11 +52,10 @@ namespace Torvotor.DrumsRealGame.Game
 
 		public void UIButtonSettingsTickHandler(System.Object sender)
 		{
-			bool setValue = true;
-			UISettingsButton var = sender as UISettingsButton;
-			if (var)
+			UISettingsButton settingsButton = sender as UISettingsButton;
+			if (settingsButton)
 			{
-				SetValue(var.settingsValueName, var.IsActive == setValue);
+				SetValue(settingsButton.settingsValueName, settingsButton.IsActive);
 			}
 		}
 

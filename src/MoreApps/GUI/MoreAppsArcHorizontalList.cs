@@ -31,7 +31,7 @@ namespace Torvotor.MoreApps.GUI
 		{
 			get
 			{
-				if (object.ReferenceEquals(onStartMoving, (System.Action)null))
+				if (object.ReferenceEquals(onStartMoving, null))
 				{
 					return new System.Action(defaultStartMovingAction);
 				}
@@ -49,7 +49,7 @@ namespace Torvotor.MoreApps.GUI
 		{
 			get
 			{
-				if (object.ReferenceEquals(onStopMoving, (System.Action)null))
+				if (object.ReferenceEquals(onStopMoving, null))
 				{
 					return new System.Action(defaultStopMovingAction);
 				}

@@ -162,7 +162,7 @@ namespace Torvotor.MoreApps.GUI
         {
             if (isActiveAndEnabled)
             {
-                StartCoroutine(scaleButton((Vector2)startScale, 0.1f));
+                StartCoroutine(scaleButton(startScale, 0.1f));
             }
         }
 
@@ -170,7 +170,7 @@ namespace Torvotor.MoreApps.GUI
         {
             if (isActiveAndEnabled)
             {
-                StartCoroutine(scaleButton((Vector2)startScale, 0.1f));
+                StartCoroutine(scaleButton(startScale, 0.1f));
             }
         }
 

@@ -46,13 +46,13 @@ namespace Torvotor.DrumsRealGame.Game.Levels {
 
     private IEnumerator BlinkLights() {
       if (this.play) {
-        yield return (object) new WaitForSeconds(0.25f);
+        yield return new WaitForSeconds(0.25f);
         this.lights.EnableLights();
-        yield return (object) new WaitForSeconds(0.25f);
+        yield return new WaitForSeconds(0.25f);
         if (this.lightsState != Level3Controller.LightsState.On)
           this.lights.DisableLights();
       }
-      yield return (object) new WaitForEndOfFrame();
+      yield return new WaitForEndOfFrame();
       this.StartCoroutine(this.BlinkLights());
     }
 

@@ -53,7 +53,7 @@ namespace Torvotor.DrumsRealGame.Game.Levels {
       if (!this.activClickMask1)
         return;
       this.mask1MouthAnimation.Stop();
-      if (((Component) this.mask1On).gameObject.activeSelf) {
+      if (this.mask1On.gameObject.activeSelf) {
         this.StartCoroutine(this.ToggleMask(this.mask1Off, this.mask1On));
         this.StartCoroutine(this.WaitForAllowToClick1(1.5f));
       } else {
@@ -67,18 +67,18 @@ namespace Torvotor.DrumsRealGame.Game.Levels {
     private void ToogleVoodooMask2() {
       if (!this.activClickMask2)
         return;
-      if (((Component) this.mask2On).gameObject.activeSelf) {
-        this.Mask2Animation.Play("Mask2OffAnimation");
+      if (this.mask2On.gameObject.activeSelf) {
+        this.Mask2Animation.Play(hideAnimationName);
         this.StartCoroutine(this.WaitForAllowToClick2(0.5f));
       } else {
         this.PlayVoodooSound(3);
-        this.Mask2Animation.Play("Mask2OnAnimation");
+        this.Mask2Animation.Play(showAnimationName);
         this.StartCoroutine(this.WaitForAllowToClick2(3f));
       }
     }
 
     private void PlayRandomVoodooSound() {
-      if ((double) UnityEngine.Random.Range(0f, 1f) > 0.5)
+      if (UnityEngine.Random.Range(0f, 1f) > 0.5)
         this.PlayVoodooSound(1);
       else
         this.PlayVoodooSound(2);
@@ -99,34 +99,34 @@ namespace Torvotor.DrumsRealGame.Game.Levels {
     }
 
     private IEnumerator ToggleMask(SpriteRenderer On, SpriteRenderer Off) {
-      ((Component) On).gameObject.SetActive(true);
+      On.gameObject.SetActive(true);
       float elapsedTime = 0.0f;
       float time = 1.5f;
       Color destination1 = Color.white;
       Color destination2 = Color.white;
       destination2.a = 0.0f;
-      while ((double) elapsedTime < (double) time) {
-        foreach (Component componentsInChild in On.GetComponentsInChildren<SpriteRenderer>())
-          ((SpriteRenderer) componentsInChild).color = Color.Lerp(((SpriteRenderer) componentsInChild).color, destination1, elapsedTime / time);
-        foreach (Component componentsInChild in Off.GetComponentsInChildren<SpriteRenderer>())
-          ((SpriteRenderer) componentsInChild).color = Color.Lerp(((SpriteRenderer) componentsInChild).color, destination2, elapsedTime / time);
+      while (elapsedTime < time) {
+        foreach (SpriteRenderer spriteRenderer in On.GetComponentsInChildren<SpriteRenderer>())
+          spriteRenderer.color = Color.Lerp(spriteRenderer.color, destination1, elapsedTime / time);
+        foreach (SpriteRenderer spriteRenderer in Off.GetComponentsInChildren<SpriteRenderer>())
+          spriteRenderer.color = Color.Lerp(spriteRenderer.color, destination2, elapsedTime / time);
         elapsedTime += Time.deltaTime;
-        yield return (object) null;
+        yield return null;
       }
       On.color = destination1;
       Off.color = destination2;
-      ((Component) Off).gameObject.SetActive(false);
+      Off.gameObject.SetActive(false);
     }
 
     private IEnumerator WaitForAllowToClick1(float time) {
       this.activClickMask1 = false;
-      yield return (object) new WaitForSeconds(time);
+      yield return new WaitForSeconds(time);
       this.activClickMask1 = true;
     }
 
     private IEnumerator WaitForAllowToClick2(float time) {
       this.activClickMask2 = false;
-      yield return (object) new WaitForSeconds(time);
+      yield return new WaitForSeconds(time);
       this.activClickMask2 = true;
     }
   }

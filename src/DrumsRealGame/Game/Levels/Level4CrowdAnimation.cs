@@ -12,9 +12,9 @@ namespace Torvotor.DrumsRealGame.Game.Levels {
       this.crowd1 = this.transform.Find("Left");
       this.crowd2 = this.transform.Find("Middle");
       this.crowd3 = this.transform.Find("Right");
-      this.items.Add((Transform) this.crowd1, this.crowd1.transform.localPosition);
-      this.items.Add((Transform) this.crowd2, this.crowd2.transform.localPosition);
-      this.items.Add((Transform) this.crowd3, this.crowd3.transform.localPosition);
+      this.items.Add(this.crowd1, this.crowd1.transform.localPosition);
+      this.items.Add(this.crowd2, this.crowd2.transform.localPosition);
+      this.items.Add(this.crowd3, this.crowd3.transform.localPosition);
       this.minJump = 0.3f;
       this.maxJump = 0.5f;
       this.minTime = 0.6f;

@@ -186,8 +186,7 @@ namespace Torvotor.DrumsRealGame.Game.Levels
 				case UIScoresSceneButton.PanelPart.Levels: 
 				{
 					CheckButtons (button, levelsPart);
-					string tmp = button.name;
-					level = int.Parse (tmp.Substring (8, 1));
+					level = int.Parse (button.name.Substring (8, 1));
 					break;
 				}
 			}
