@@ -155,7 +155,7 @@ namespace Torvotor.DrumsRealGame.GUI
             bool vibrate = GameManager.Instance.SettingsInstance.GetBoolValue(Settings.SettingsValuesNames.Vibrations);
             foreach (var item in DrumsList)
             {
-                item.VibtareOn = vibrate;
+                item.VibrateOn = vibrate;
             }
         }
 

@@ -13,7 +13,7 @@ namespace Torvotor.DrumsRealGame.GUI
             }
             _animation.Play();
             drumGui.FrameAnimation(id);
-            if (VibtareOn)
+            if (VibrateOn)
             {
                 Handheld.Vibrate();
             }

@@ -64,7 +64,7 @@ namespace Torvotor.DrumsRealGame.GUI
             }
         }
 
-        public bool VibtareOn
+        public bool VibrateOn
         {
             get
             {
@@ -107,7 +107,7 @@ namespace Torvotor.DrumsRealGame.GUI
 
             drumGui = GetComponentInParent<DrumsGUIManager>();
 
-            VibtareOn = GameManager.Instance.SettingsInstance.GetBoolValue(Settings.SettingsValuesNames.Vibrations);
+            VibrateOn = GameManager.Instance.SettingsInstance.GetBoolValue(Settings.SettingsValuesNames.Vibrations);
 
             hitController = GetComponentInChildren<HitController>();
             newPos = transform.position;
@@ -120,10 +120,10 @@ namespace Torvotor.DrumsRealGame.GUI
             midiPlayer = GameManager.Instance.MidiPlayer;
         }
 
-        public void Init(string songName, int id)
+        public void Init(string soundName, int id)
         {
-            Debug.Log("Init drum with sound: " + songName);
-            soundID = NativePlayer.LoadSound(songName);
+            Debug.Log("Init drum with sound: " + soundName);
+            soundID = NativePlayer.LoadSound(soundName);
             this.id = id;
             buttonClickAction = GuiActions.Drum;
         }
@@ -224,7 +224,7 @@ namespace Torvotor.DrumsRealGame.GUI
             }
             _animation.Play(GetClip());
             drumGui.FrameAnimation(id);
-            if (VibtareOn)
+            if (VibrateOn)
             {
                 Handheld.Vibrate();
             }

@@ -439,10 +439,10 @@ namespace Torvotor.DrumsRealGame.Game
                 {
                     int score = ScoreController.Score - saveGame.GetHighScore(CurrentLvl, CurrentStage);
                     GameManager.Instance.PlayerGameState.AddAchievementsProgress(score, Achievement.Kind.Points);
-                    saveGame.SetHihgScore(CurrentLvl, CurrentStage, ScoreController.currentStageObject);
+                    saveGame.SetHighScore(CurrentLvl, CurrentStage, ScoreController.currentStageObject);
                 }
 
-                if (CurrentStage == 5 && !saveGame.IsLelevUnlocked(CurrentLvl))
+                if (CurrentStage == 5 && !saveGame.IsLevelUnlocked(CurrentLvl))
                 {
                     saveGame.UnlockNextLevel(CurrentLvl);
                     GameManager.Instance.PlayerGameState.AddAchievementsProgress(1, Achievement.Kind.Levels);

@@ -17,7 +17,7 @@ namespace Torvotor.DrumsRealGame.Game
 		float width;
 		float height;
 
-        private float myRandom
+        private float randomDelay
         {
             get
             {
@@ -41,7 +41,7 @@ namespace Torvotor.DrumsRealGame.Game
 			lightList.Add(light4);
 			lightList.Add(light5);
 
-			height = Settings.OrthographicHeihgt;
+			height = Settings.OrthographicHeight;
 			width = Settings.OrthographicWidth;
 		}
 		
@@ -56,9 +56,9 @@ namespace Torvotor.DrumsRealGame.Game
 
 		private IEnumerator Lights(Transform item)
 		{
-			yield return new WaitForSeconds(myRandom);
+			yield return new WaitForSeconds(randomDelay);
 			item.GetComponentInChildren<SpriteRenderer>().color = Color.clear;
-			yield return new WaitForSeconds(myRandom + 0.25f);
+			yield return new WaitForSeconds(randomDelay + 0.25f);
 			item.GetComponentInChildren<SpriteRenderer>().color = Color.white;
 			StartCoroutine(Lights(item));
 		}
@@ -76,7 +76,7 @@ namespace Torvotor.DrumsRealGame.Game
 				yield return null;
 			}
 			
-			yield return new WaitForSeconds(myRandom);
+			yield return new WaitForSeconds(randomDelay);
 
 			StartCoroutine("LightAnimation", obj);
 		}

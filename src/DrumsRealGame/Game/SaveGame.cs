@@ -47,7 +47,7 @@ namespace Torvotor.DrumsRealGame.Game
             }
         }
 
-        public void SetHihgScore(int lvl, int stage, StageObject stageObject)
+        public void SetHighScore(int lvl, int stage, StageObject stageObject)
         {
             GetCurrentList[lvl - 1].StageList[stage - 1].HighScore = stageObject.HighScore;
             GetCurrentList[lvl - 1].StageList[stage - 1].PerfectCount = stageObject.PerfectCount;
@@ -61,7 +61,7 @@ namespace Torvotor.DrumsRealGame.Game
             GetCurrentList[lvl - 1].StageList[stage - 1].ComboMisses = stageObject.ComboMisses;
         }
 
-        public bool IsLelevUnlocked(int currentLvl)
+        public bool IsLevelUnlocked(int currentLvl)
         {
             if (currentLvl == 5)
             {

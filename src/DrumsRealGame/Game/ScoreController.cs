@@ -67,11 +67,11 @@ namespace Torvotor.DrumsRealGame.Game
             }
         }
 
-        private static bool comBu = false;
+        private static bool _comboBooster = false;
         public static bool comboBooster
         {
-            get { return comBu; }
-            set { comBu = value; }
+            get { return _comboBooster; }
+            set { _comboBooster = value; }
         }
 
         private ComboController _comboController;

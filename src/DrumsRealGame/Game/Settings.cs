@@ -34,7 +34,7 @@ namespace Torvotor.DrumsRealGame.Game
 			get { return GameManager.Instance.SettingsInstance; }
 		}
 
-		public static float OrthographicHeihgt
+		public static float OrthographicHeight
 		{
 			get
 			{
@@ -46,7 +46,7 @@ namespace Torvotor.DrumsRealGame.Game
 		{
 			get
 			{
-				return OrthographicHeihgt * (Camera.main.aspect);
+				return OrthographicHeight * (Camera.main.aspect);
 			}
 		}
 

@@ -46,7 +46,7 @@ namespace Torvotor.DrumsRealGame.Popups
 	    private ChooseStagePausePopup choosePausePopup;
         private UIButtonClick backButton;
         private UIBonusesButton bonusesButton;
-        private UIBonusesButton bonusesBtn2;
+        private UIBonusesButton bonusPartBonusesButton;
         private MidiPlayer midiPlayer;
         private ScreenRelativePosition pauseButtonRelativePos;
         private float baseYPos;
@@ -107,7 +107,7 @@ namespace Torvotor.DrumsRealGame.Popups
 
             bonusesButton = choosePart.transform.Find("UIBonusesButton").GetComponent<UIBonusesButton>();
             bonusesButton.gameObject.SetActive(false);
-            bonusesBtn2 = bonusPart.transform.Find("UIBonusesButton").GetComponent<UIBonusesButton>();
+            bonusPartBonusesButton = bonusPart.transform.Find("UIBonusesButton").GetComponent<UIBonusesButton>();
 
             titleLabel = choosePart.Find("Canvas/Title").gameObject;
 			demoTitleLabel = choosePart.Find("Canvas/TitleDemo").gameObject;

@@ -33,9 +33,9 @@ namespace Torvotor.DrumsRealGame.Popups
         {
             fx.gameObject.SetActive(false);
 
-            foreach (SpriteRenderer tmpSpriteSender in stars)
+            foreach (SpriteRenderer star in stars)
             {
-                tmpSpriteSender.color = colorDeactive;
+                star.color = colorDeactive;
             }
 
             StartCoroutine(ShowStarsCoroutine(no));
@@ -69,9 +69,9 @@ namespace Torvotor.DrumsRealGame.Popups
                     stars[1].color = colorActive;
                     break;
                 default:
-                    foreach (SpriteRenderer tmpSprite in stars)
+                    foreach (SpriteRenderer star in stars)
                     {
-                        tmpSprite.color = colorActive;
+                        star.color = colorActive;
                     }
                     break;
             }

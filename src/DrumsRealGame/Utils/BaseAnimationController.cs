@@ -11,7 +11,7 @@ namespace Torvotor.DrumsRealGame.Utils
     {
         protected List<Transform> transformList = new List<Transform>();
 
-        protected int minRotatnion = -30;
+        protected int minRotation = -30;
         protected int maxRotation = 30;
         protected float minTime = 1;
         protected float maxTime = 2;
@@ -71,7 +71,7 @@ namespace Torvotor.DrumsRealGame.Utils
             float time = UnityEngine.Random.Range(minTime, maxTime);
 
             Quaternion startingRotation = item.localRotation;
-            Quaternion targetRotation = Quaternion.Euler(new Vector3(startingRotation.x, startingRotation.y, UnityEngine.Random.Range(minRotatnion, maxRotation)));
+            Quaternion targetRotation = Quaternion.Euler(new Vector3(startingRotation.x, startingRotation.y, UnityEngine.Random.Range(minRotation, maxRotation)));
 
             while (elapsedTime < time)
             {

@@ -12,7 +12,7 @@ namespace Torvotor.DrumsRealGame.Utils
 				private bool isRescue;
 				private Text _text;
 				private GameObject _obj;
-				private int tmp = 3;
+				private int startCount = 3;
 
 				private Text text {
 						get {
@@ -46,7 +46,7 @@ namespace Torvotor.DrumsRealGame.Utils
 						GameManager.Instance.GameController.GameModel.GameState = GameModel.GameStates.CountToStart;
 						this.isRescue = isRescue;
 						obj.gameObject.SetActive (true);
-						StartCoroutine (CountingDown (tmp));
+						StartCoroutine (CountingDown (startCount));
 				}
 
 				private IEnumerator CountingDown (int value)

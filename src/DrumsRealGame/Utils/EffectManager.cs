@@ -87,24 +87,24 @@ namespace Torvotor.DrumsRealGame.Utils
 				case EffectKind.MultipleParticles:
 					foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>())
 					{
-						ParticleSystem.EmissionModule em2 = ps.emission;
-						em2.enabled = (GameManager.Instance.SettingsInstance.GetBoolValue(Settings.SettingsValuesNames.Effects));
+						ParticleSystem.EmissionModule childEmission = ps.emission;
+						childEmission.enabled = (GameManager.Instance.SettingsInstance.GetBoolValue(Settings.SettingsValuesNames.Effects));
 					}
 					break;
 					
 				case EffectKind.MultipleAnimations:
-					foreach (Animation anim2 in GetComponentsInChildren<Animation>())
+					foreach (Animation childAnimation in GetComponentsInChildren<Animation>())
 					{
 						if (GameManager.Instance.SettingsInstance.GetBoolValue(Settings.SettingsValuesNames.Effects)) {
 						
-							if (!anim2.isPlaying) {
-								anim2.Play();
+							if (!childAnimation.isPlaying) {
+								childAnimation.Play();
 							}
 						}
 						else {
 						
-							if (anim2.isPlaying) {
-								anim2.Stop();
+							if (childAnimation.isPlaying) {
+								childAnimation.Stop();
 							}
 						}
 					}

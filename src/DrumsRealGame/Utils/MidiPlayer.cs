@@ -25,7 +25,7 @@ namespace Torvotor.DrumsRealGame.Utils
 				private CSharpSynth.Midi.MidiFile midiFile;	
 				private MidiSequencer midiSequencer;
 				private StreamSynthesizer midiStreamSynthesizer;								
-				private float helper;
+				private float noteTime;
 				
 				#endregion
 
@@ -509,9 +509,9 @@ namespace Torvotor.DrumsRealGame.Utils
 
 									if (tracks [j].midiChannelEvent == MidiHelper.MidiChannelEvent.Note_Off && tracks [i].parameter1 == tracks [j].parameter1) {
 
-										helper = getTimeFromDeltaTime ((int)(tracks [i].deltaTime));
-										startTimeL = helper - 2 + 1.5f;
-										endTimeL = helper + 1.5f;
+										noteTime = getTimeFromDeltaTime ((int)(tracks [i].deltaTime));
+										startTimeL = noteTime - 2 + 1.5f;
+										endTimeL = noteTime + 1.5f;
 											
 										drumList.Add (GetDrum (tracks [i].parameter1, startTimeL, endTimeL));
 												

@@ -8,43 +8,43 @@ namespace Torvotor.DrumsRealGame.Utils
 	{
 		private List<int> soundsList = new List<int>();
 		
-		public int LoadSound(string songName)
+		public int LoadSound(string soundName)
 		{	
-			int songID = AudioCenter.loadSound(songName);
-			soundsList.Add(songID);
+			int soundID = AudioCenter.loadSound(soundName);
+			soundsList.Add(soundID);
 			
-			return songID;
+			return soundID;
 		}
 		
-		public int ReLoadSound(string songName, int oldID)
+		public int ReLoadSound(string soundName, int oldID)
 		{
 			AudioCenter.unloadSound(oldID);
 			soundsList.Remove(oldID);
 			
-			return LoadSound(songName);
+			return LoadSound(soundName);
 		}
 		
 		public void UnLoadAllSounds()
 		{
 			if (soundsList.Count > 0)
 			{
-				foreach (int songID in soundsList)
+				foreach (int soundID in soundsList)
 				{
-					AudioCenter.unloadSound(songID);
+					AudioCenter.unloadSound(soundID);
 				}
 				
 				soundsList.Clear();
 			}
 		}
 		
-		public void PlayDrumSound(int songID)
+		public void PlayDrumSound(int soundID)
 		{
-			AudioCenter.playSound(songID, GameManager.Instance.SettingsInstance.GetFloatValue(Settings.SettingsValuesNames.DrumsVolume));
+			AudioCenter.playSound(soundID, GameManager.Instance.SettingsInstance.GetFloatValue(Settings.SettingsValuesNames.DrumsVolume));
 		}
 		
-		public void PlayOtherSound(int songID)
+		public void PlayOtherSound(int soundID)
 		{
-			AudioCenter.playSound(songID, GameManager.Instance.SettingsInstance.GetFloatValue(Settings.SettingsValuesNames.EffectsVolume));
+			AudioCenter.playSound(soundID, GameManager.Instance.SettingsInstance.GetFloatValue(Settings.SettingsValuesNames.EffectsVolume));
 		}
 	}
 }

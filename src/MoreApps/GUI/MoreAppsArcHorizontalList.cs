@@ -77,8 +77,8 @@ namespace Torvotor.MoreApps.GUI
 				GetListParameters();
 				StartCoroutine(Interval());
 
-				MyAction -= ReturnItemAction;
-				MyAction += ReturnItemAction;
+				OnDumpEnd -= ReturnItemAction;
+				OnDumpEnd += ReturnItemAction;
 			}
 		}
 

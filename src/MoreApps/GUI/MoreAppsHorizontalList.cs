@@ -16,18 +16,18 @@ namespace Torvotor.MoreApps.GUI
         float movingSpeed = 5;
         protected float dumpTimeMultiplier = 5;
         int leftCounter, rightCounter = 1;        
-        System.Action myAction;
+        System.Action onDumpEnd;
 
-        public System.Action MyAction
+        public System.Action OnDumpEnd
         {
             get
             {
-                return myAction;
+                return onDumpEnd;
             }
 
             set
             {
-                myAction = value;
+                onDumpEnd = value;
             }
         }
 
@@ -304,9 +304,9 @@ namespace Torvotor.MoreApps.GUI
                     }
                     yield return new WaitForEndOfFrame();
                 }
-                if(myAction != null)
+                if(onDumpEnd != null)
                 {
-                    myAction();
+                    onDumpEnd();
                 }
                 yield return 0;
             }

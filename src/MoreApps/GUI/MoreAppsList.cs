@@ -239,16 +239,16 @@ namespace Torvotor.MoreApps.GUI
                     scale.y = c.transform.localScale.y;
                 }
 
-                Image a = obj.GetComponent<Image>();
-                if (a)
+                Image image = obj.GetComponent<Image>();
+                if (image)
                 {
-                    if ((rowSize.y) < a.rectTransform.rect.height * scale.y)
+                    if ((rowSize.y) < image.rectTransform.rect.height * scale.y)
                     {
-                        rowSize.y = a.rectTransform.rect.height * scale.y;
+                        rowSize.y = image.rectTransform.rect.height * scale.y;
                     }
-                    if ((rowSize.x) < a.rectTransform.rect.width * scale.x)
+                    if ((rowSize.x) < image.rectTransform.rect.width * scale.x)
                     {
-                        rowSize.x = a.rectTransform.rect.width * scale.x;
+                        rowSize.x = image.rectTransform.rect.width * scale.x;
                     }
                 }
 
