@@ -1,4 +1,5 @@
 using Torvotor.DrumsRealGame.Game;
+using Torvotor.DrumsRealGame.Utils;
 using static Torvotor.TorvotorGUI.GUIModel;
 using System;
 using System.Text.RegularExpressions;
@@ -62,19 +63,19 @@ namespace Torvotor.DrumsRealGame.GUI
             switch (levelNumber)
             {
                 case 1:
-                    songName = "AcousticRock";
+                    songName = Constants.SongNames.LEVEL_1;
                     break;
                 case 2:
-                    songName = "FiveCentsBack";
+                    songName = Constants.SongNames.LEVEL_2;
                     break;
                 case 3:
-                    songName = "MarathonMan";
+                    songName = Constants.SongNames.LEVEL_3;
                     break;
                 case 4:
-                    songName = "KeepItReal";
+                    songName = Constants.SongNames.LEVEL_4;
                     break;
                 case 5:
-                    songName = "BustinLooseWLead";
+                    songName = Constants.SongNames.LEVEL_5;
                     break;
             }
             return SplitCamelCase(songName);

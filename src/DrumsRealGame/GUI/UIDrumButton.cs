@@ -111,7 +111,7 @@ namespace Torvotor.DrumsRealGame.GUI
 
             hitController = GetComponentInChildren<HitController>();
             newPos = transform.position;
-            newPos.y = 1;
+            newPos.y = Constants.GameModel.HIT_TEXT_POSITION;
             hitController.transform.position = newPos;
 
             noteQueue = new Queue<NoteObject>();

@@ -1,3 +1,4 @@
+using Torvotor.DrumsRealGame.Utils;
 using UnityEngine;
 
 namespace Torvotor.DrumsRealGame.Game
@@ -45,10 +46,10 @@ namespace Torvotor.DrumsRealGame.Game
 					ScoreController.comboBooster = true;
 					break;
 				case BonusesKind.MoreMisses :
-					ScoreController.bonusMisses =3;
+					ScoreController.bonusMisses = Constants.GameModel.SMALL_BONUS_MISSES;
 					break;
 				case BonusesKind.MoreMoreMisses :
-					ScoreController.bonusMisses =6;
+					ScoreController.bonusMisses = Constants.GameModel.BIG_BONUS_MISSES;
 					break;
 			}
 			if (OnBonusChange != null)

@@ -1,3 +1,4 @@
+using Torvotor.DrumsRealGame.Utils;
 using UnityEngine;
 
 namespace Torvotor.DrumsRealGame.Game
@@ -72,7 +73,7 @@ namespace Torvotor.DrumsRealGame.Game
 		}
 
 		void Awake () {
-			transform.position = Vector3.up * 2.5f;	
+			transform.position = Vector3.up * Constants.GameModel.COMBO_OBJECT_POSITION;	
 		}
 
 		void ShowCombo(int combo)
@@ -122,7 +123,7 @@ namespace Torvotor.DrumsRealGame.Game
 		}
 		void ScoreController_OnMissesChange()
 		{
-			if (ScoreController.MissCombo == 3)
+			if (ScoreController.MissCombo == Constants.Scores.MISS_COMBO_MULTIPLIER)
 			{
 				ScoreController.IncreaseMissCombo ();
 				ShowMissCombo ();

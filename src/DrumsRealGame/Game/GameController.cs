@@ -59,7 +59,7 @@ namespace Torvotor.DrumsRealGame.Game
         {
             get
             {
-                if ((CurrentLvl == 5 && CurrentStage == 5) && EndGameState == EndGameStates.WIN)
+                if ((CurrentLvl == Constants.GameModel.LEVEL_COUNT && CurrentStage == Constants.GameModel.STAGE_COUNT) && EndGameState == EndGameStates.WIN)
                 {
                     return true;
                 }
@@ -242,7 +242,7 @@ namespace Torvotor.DrumsRealGame.Game
 
         public void UnlockNextStage()
         {
-            if (!CurrentStage.Equals(5) && saveGame.GetLastUnlockedStage(CurrentLvl) - CurrentStage <= 0)
+            if (!CurrentStage.Equals(Constants.GameModel.STAGE_COUNT) && saveGame.GetLastUnlockedStage(CurrentLvl) - CurrentStage <= 0)
             {
                 saveGame.UnlockNextStage(CurrentLvl);
                 GameManager.Instance.SaveGameProgress();
@@ -274,7 +274,7 @@ namespace Torvotor.DrumsRealGame.Game
             // play boos sounds, in case of bad performance
             lastBooSoundPlay = UnityEngine.AudioSettings.dspTime;
 
-            if (CurrentStage == 5 || CurrentStage == 1)
+            if (CurrentStage == Constants.GameModel.STAGE_COUNT || CurrentStage == 1)
             {
                 midiPlayer.Play();
             }
@@ -442,7 +442,7 @@ namespace Torvotor.DrumsRealGame.Game
                     saveGame.SetHighScore(CurrentLvl, CurrentStage, ScoreController.currentStageObject);
                 }
 
-                if (CurrentStage == 5 && !saveGame.IsLevelUnlocked(CurrentLvl))
+                if (CurrentStage == Constants.GameModel.STAGE_COUNT && !saveGame.IsLevelUnlocked(CurrentLvl))
                 {
                     saveGame.UnlockNextLevel(CurrentLvl);
                     GameManager.Instance.PlayerGameState.AddAchievementsProgress(1, Achievement.Kind.Levels);
@@ -513,7 +513,7 @@ namespace Torvotor.DrumsRealGame.Game
         /// </summary>
         public void PlayBooSound()
         {
-            if (UnityEngine.AudioSettings.dspTime - lastBooSoundPlay > 7)
+            if (UnityEngine.AudioSettings.dspTime - lastBooSoundPlay > Constants.GameModel.BOO_SOUND_INTERVAL)
             {
                 lastBooSoundPlay = UnityEngine.AudioSettings.dspTime;
                 int booSoundIndex = UnityEngine.Random.Range(0, booSounds.Length);

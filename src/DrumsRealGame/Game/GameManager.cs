@@ -145,19 +145,19 @@ namespace Torvotor.DrumsRealGame.Game
     public void LoadLevel() {
       switch (this.GameController.CurrentLvl) {
         case 1:
-          SceneManager.LoadScene("Level1Garage");
+          SceneManager.LoadScene(Constants.ScenesNames.LEVEL_1);
           break;
         case 2:
-          SceneManager.LoadScene("Level3Party");
+          SceneManager.LoadScene(Constants.ScenesNames.LEVEL_2);
           break;
         case 3:
-          SceneManager.LoadScene("Level2Club");
+          SceneManager.LoadScene(Constants.ScenesNames.LEVEL_3);
           break;
         case 4:
-          SceneManager.LoadScene("Level4Techno");
+          SceneManager.LoadScene(Constants.ScenesNames.LEVEL_4);
           break;
         case 5:
-          SceneManager.LoadScene("Level5Ibiza");
+          SceneManager.LoadScene(Constants.ScenesNames.LEVEL_5);
           break;
       }
     }
@@ -200,7 +200,7 @@ namespace Torvotor.DrumsRealGame.Game
       this.audioManager.AudioMixerSetParameter(AudioManager.AudioMixerParameters.MasterVolume, 0.0f);
       if (!this.actionAfterCloseFullAd)
         return;
-      SceneManager.LoadScene("MainMenuScene");
+      SceneManager.LoadScene(Constants.ScenesNames.MAIN_MENU);
     }
 
     private IEnumerator MuteMasterMusic() {
@@ -223,7 +223,7 @@ namespace Torvotor.DrumsRealGame.Game
     }
 
     private void OnLevelFinishedLoading(Scene scene, LoadSceneMode mode) {
-      if (scene.name == "MainMenuScene") {
+      if (scene.name == Constants.ScenesNames.MAIN_MENU) {
         this.NativePlayer.UnLoadAllSounds();
         this.MidiPlayer.ResetPlayer();
       }
@@ -291,7 +291,7 @@ namespace Torvotor.DrumsRealGame.Game
       {
         PurchasingManager.PurchaseFail += (product) => NoAdsBuyResult(false);
         PurchasingManager.PurchaseSuccess += (product) => NoAdsBuyResult(true);
-        PurchasingManager.BuyProduct("noads");
+        PurchasingManager.BuyProduct(Constants.Purchasing.NO_ADS_ID);
       }
    }
 }

@@ -4,6 +4,7 @@ using Torvotor.TorvotorGUI;
 using System;
 using System.Collections;
 using Torvotor.DrumsRealGame.GUI;
+using Torvotor.DrumsRealGame.Utils;
 using System.Collections.Generic;
 
 namespace Torvotor.DrumsRealGame.Game
@@ -32,7 +33,7 @@ namespace Torvotor.DrumsRealGame.Game
 
         void Start()
         {
-            if (SceneManager.GetActiveScene().name == "MainMenuScene")
+            if (SceneManager.GetActiveScene().name == Constants.ScenesNames.MAIN_MENU)
             {
                 currentIndex = GameManager.Instance.SaveGame.GetLastUnlockedLevel() - 1;
             }

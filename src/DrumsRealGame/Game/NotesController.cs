@@ -107,12 +107,12 @@ namespace Torvotor.DrumsRealGame.Game
                     }
 				}
 
-                if (updateNote.drum.EndTime - 0.005f <= currentTime)
+                if (updateNote.drum.EndTime - Constants.GameModel.CANCEL_SOUND_MARGIN <= currentTime)
                 {
                     updateNote.isReachSheduled = true;
                 }
 
-                if (updateNote.drum.EndTime + 0.05f <= currentTime)
+                if (updateNote.drum.EndTime + Constants.GameModel.MISS_MARGIN <= currentTime)
                 {
                     tmpDrum.Button.DequeueNote ();
                     updateNote.ResetNote();

@@ -63,7 +63,7 @@ namespace Torvotor.DrumsRealGame.Game
 
         public bool IsLevelUnlocked(int currentLvl)
         {
-            if (currentLvl == 5)
+            if (currentLvl == Constants.GameModel.LEVEL_COUNT)
             {
                 return true;
             }
@@ -72,7 +72,7 @@ namespace Torvotor.DrumsRealGame.Game
 
         public void UnlockNextLevel(int currentLvl)
         {
-            if (currentLvl < 5)
+            if (currentLvl < Constants.GameModel.LEVEL_COUNT)
             {
                 if (GetCurrentList[currentLvl].IsUnlocked == false)
                 {

@@ -92,9 +92,9 @@ namespace Torvotor.DrumsRealGame.Game
         {
             get
             {
-                if (missCombo > 2)
+                if (missCombo > Constants.GameModel.MISS_COMBO_FROM_MISSES)
                 {
-                    return 3;
+                    return Constants.Scores.MISS_COMBO_MULTIPLIER;
                 }
                 else
                 {

@@ -327,7 +327,7 @@ namespace Torvotor.DrumsRealGame.Popups
             if (ScoreController.MissCombo > 1)
             {
                 ScoreController.MissCombo = 0;
-                ScoreController.Score = -(Constants.Scores.MISS_POINTS * 3 + Constants.Scores.MISS_POINTS);
+                ScoreController.Score = -(Constants.Scores.MISS_POINTS * Constants.Scores.MISS_COMBO_MULTIPLIER + Constants.Scores.MISS_POINTS);
             }
             else
             {
@@ -613,19 +613,19 @@ namespace Torvotor.DrumsRealGame.Popups
                     switch (lvlNumber)
                     {
                         case 1:
-                            trackName = "AcousticRock";
+                            trackName = Constants.SongNames.LEVEL_1;
                             break;
                         case 2:
-                            trackName = "FiveCentsBack";
+                            trackName = Constants.SongNames.LEVEL_2;
                             break;
                         case 3:
-                            trackName = "MarathonMan";
+                            trackName = Constants.SongNames.LEVEL_3;
                             break;
                         case 4:
-                            trackName = "KeepItReal";
+                            trackName = Constants.SongNames.LEVEL_4;
                             break;
                         case 5:
-                            trackName = "BustinLooseWLead";
+                            trackName = Constants.SongNames.LEVEL_5;
                             break;
                     }
                     midiPlayer.InitSimple(trackName, lvlNumber);

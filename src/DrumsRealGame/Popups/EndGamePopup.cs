@@ -261,9 +261,9 @@ namespace Torvotor.DrumsRealGame.Popups
 
         private void NextStage()
         {
-            if (GameController.Instance.CurrentStage == 5)
+            if (GameController.Instance.CurrentStage == Constants.GameModel.STAGE_COUNT)
             {
-                if (GameController.Instance.CurrentLvl == 5)
+                if (GameController.Instance.CurrentLvl == Constants.GameModel.LEVEL_COUNT)
                 {
                     GameManager.Instance.LoadMainMenu();
                     return;

@@ -241,23 +241,23 @@ namespace Torvotor.DrumsRealGame.Utils
 						switch (GameController.Instance.CurrentLvl) {
 
 						case 1:								
-								strings = GetInitStrings ("AcousticRock", 1);
+								strings = GetInitStrings (Constants.SongNames.LEVEL_1, 1);
 								break;
 
 						case 2:								
-								strings = GetInitStrings ("FiveCentsBack", 2);
+								strings = GetInitStrings (Constants.SongNames.LEVEL_2, 2);
 								break;
 
 						case 3:
-								strings = GetInitStrings ("MarathonMan", 3);
+								strings = GetInitStrings (Constants.SongNames.LEVEL_3, 3);
 								break;
 						
 						case 4:
-								strings = GetInitStrings ("KeepItReal", 4);
+								strings = GetInitStrings (Constants.SongNames.LEVEL_4, 4);
 								break;
 							
 						case 5:
-								strings = GetInitStrings ("BustinLooseWLead", 5);
+								strings = GetInitStrings (Constants.SongNames.LEVEL_5, 5);
 								break;
 						}
 
@@ -510,7 +510,7 @@ namespace Torvotor.DrumsRealGame.Utils
 									if (tracks [j].midiChannelEvent == MidiHelper.MidiChannelEvent.Note_Off && tracks [i].parameter1 == tracks [j].parameter1) {
 
 										noteTime = getTimeFromDeltaTime ((int)(tracks [i].deltaTime));
-										startTimeL = noteTime - 2 + 1.5f;
+										startTimeL = noteTime - Constants.GameModel.FALLING_TIME_DOTS + 1.5f;
 										endTimeL = noteTime + 1.5f;
 											
 										drumList.Add (GetDrum (tracks [i].parameter1, startTimeL, endTimeL));

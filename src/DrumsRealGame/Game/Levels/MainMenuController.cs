@@ -111,7 +111,7 @@ namespace Torvotor.DrumsRealGame.Game.Levels
                     break;
                 case GuiActions.RateUsFromMenu:
                     Application.OpenURL(
-                        "https://play.google.com/store/apps/details?id=pl.torvotor.realdrumsgame");
+                        Constants.GameModel.RATE_US_LINK);
                     break;
                 case GuiActions.Level:
                     break;
@@ -132,17 +132,17 @@ namespace Torvotor.DrumsRealGame.Game.Levels
                 case GuiActions.Play:
                     break;
                 case GuiActions.Scores:
-                    SceneManager.LoadScene("ScoresScene");
+                    SceneManager.LoadScene(Constants.ScenesNames.SCORES);
                     break;
                 case GuiActions.MoreApps:
-                    SceneManager.LoadScene("MoreAppsScene");
+                    SceneManager.LoadScene(Constants.ScenesNames.MOREAPPS);
                     break;
                 case GuiActions.AboutUs:
-                    SceneManager.LoadScene("AboutUsScene");
+                    SceneManager.LoadScene(Constants.ScenesNames.ABOUT_US);
                     break;
                 case GuiActions.ExternalAd:
                     Debug.Log("ExternalAd");
-                    Application.OpenURL("https://play.google.com/store/apps/details?id=pl.torvotor.pianomusicgame");
+                    Application.OpenURL(Constants.GameModel.EXTERNAL_AD_LINK);
                     break;
             }
 

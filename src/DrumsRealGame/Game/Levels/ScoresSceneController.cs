@@ -351,7 +351,7 @@ namespace Torvotor.DrumsRealGame.Game.Levels
 			missText.text = stageObject.MissesCount.ToString ();
 			missSumText.text = Utils.Constants.Scores.MISS_POINTS + " = " + (stageObject.MissesCount * Utils.Constants.Scores.MISS_POINTS);
 
-            comboMissText.text = (stageObject.Combo + (stageObject.ComboMisses * Torvotor.DrumsRealGame.Utils.Constants.Scores.MISS_POINTS*3)).ToString();
+            comboMissText.text = (stageObject.Combo + (stageObject.ComboMisses * Torvotor.DrumsRealGame.Utils.Constants.Scores.MISS_POINTS*Utils.Constants.Scores.MISS_COMBO_MULTIPLIER)).ToString();
 
             if (stageObject.AllPerfectBonus != 0)
             {
