@@ -185,15 +185,15 @@ namespace Torvotor.MoreApps.GUI
 
 		private float TargetIconPosition()
 		{
-			float temp = screenWidth / 2;
+			float closestPositionX = screenWidth / 2;
 			for (int i = 0; i < listObjects.Length; i++)
 			{
-				if (Mathf.Abs(listObjects[i].transform.position.x) < Mathf.Abs(temp))
+				if (Mathf.Abs(listObjects[i].transform.position.x) < Mathf.Abs(closestPositionX))
 				{
-					temp = listObjects[i].transform.position.x;
+					closestPositionX = listObjects[i].transform.position.x;
 				}
 			}
-			return temp;
+			return closestPositionX;
 		}
 
 		protected void RefreshListParameters()

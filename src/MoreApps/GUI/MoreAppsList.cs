@@ -196,15 +196,15 @@ namespace Torvotor.MoreApps.GUI
         private void eventOnPanned(object sender, EventArgs e)
         {                        
             ChangePositionOnPanned();
-            PanGesture temp = (PanGesture)sender;
-            lastDeltaPosition = temp.LocalDeltaPosition;
+            PanGesture gesture = (PanGesture)sender;
+            lastDeltaPosition = gesture.LocalDeltaPosition;
         }
 
         private void dumpOnPanEnd(object sender, EventArgs e)
         {         
             StartCoroutine("DumpOnEnd");
-            PanGesture temp = (PanGesture)sender;
-            lastDeltaPosition = temp.LocalDeltaPosition;
+            PanGesture gesture = (PanGesture)sender;
+            lastDeltaPosition = gesture.LocalDeltaPosition;
 
             ReleaseGesture[] listItems = ListObject.GetComponentsInChildren<ReleaseGesture>();
 
